@@ -51,6 +51,11 @@ public class FinishLevel : MonoBehaviour
     public void startAnimationDelegate2()
     {
         PlayerManager.Instance.hidePlayer2();
+        // Boss levels reach the level board from their boss.
+        if (!bossLevel)
+        {
+            GameManager.Instance.LevelFinish();
+        }
     }
 
     void OnTriggerEnter(Collider col)

@@ -110,18 +110,9 @@ public class GameManager : MonoBehaviour
 
 
 
-        //load on/off
-        if(!PlayerPrefs.HasKey("fx"))
-        {
-            fxState = true;
-            musicState = true;
-        }
-        else
-        {
-            // The music key is read only when "fx" exists, since both are written by the toggles.
-            fxState = PlayerPrefs.GetInt("fx") == 1?true:false;
-            musicState = PlayerPrefs.GetInt("music") == 1 ? true : false;
-        }
+        //load on/off: each option is saved by its own toggle, so each is read on its own
+        fxState = !PlayerPrefs.HasKey("fx") || PlayerPrefs.GetInt("fx") == 1;
+        musicState = !PlayerPrefs.HasKey("music") || PlayerPrefs.GetInt("music") == 1;
         
        
         
@@ -348,14 +339,13 @@ public class GameManager : MonoBehaviour
             hud.restartHeart();
             PlayerManager.Instance.changePosition(CasualDataEntity.checkpointPosition);
             PlayerManager.Instance.showPlayer();
-            // Every fourth scene from index 4 is a boss level; loadedLevel-3 maps to 4, 8, 12, 16
-            // or 20 for the five bosses. Any other value leaves boss null and the position line
-            // throws.
+            // Every fourth scene from index 8 is a boss level; loadedLevel-4 maps to 4, 8, 12, 16
+            // or 20 for the five bosses.
             if((Application.loadedLevel-4)%4==0)
             {
                 GameObject CheckB = GameObject.Find("BCheck");
                 GameObject boss=null;
-                switch(Application.loadedLevel-3)
+                switch(Application.loadedLevel-4)
                 {
                     case 4:
                         boss = GameObject.Find("Robot");
@@ -425,13 +415,12 @@ public class GameManager : MonoBehaviour
             level.currentLevel.tiempo=timer.timer;
             hud.newScore();
         }
-        // Unlocks the next level and saves after 3 seconds; finishing the last level neither
-        // unlocks nor saves.
+        // Unlocks the next level, if any, and saves after 3 seconds.
         if(level.levelIndex+1<logros.Count)
         {
             logros[level.levelIndex + 1].isActiveLevel = true;
-            Invoke("SaveGame",3);
         }
+        Invoke("SaveGame",3);
     }
 
     public void GameOver()
@@ -455,8 +444,8 @@ public class GameManager : MonoBehaviour
     public void NextLevel()
     {
         var scenesNames = gameObject.GetComponent<ReadSceneNames>().scenes;
-        // The next scene is two indices past the current one in the scene list.
-        var nextLevel = 2 + Application.loadedLevel;
+        // The next scene follows the current one in the scene list.
+        var nextLevel = 1 + Application.loadedLevel;
 
         Debug.Log("nextLevel: " + scenesNames[nextLevel]);
         ChangeLevel(scenesNames[nextLevel]);
@@ -537,13 +526,7 @@ public class GameManager : MonoBehaviour
         //Tiempo final de nivel
         timer.timer = Time.time - timer.startTime;
 
-        // minutes is not floored, so the format rounds it; 90 s gives 1.5, shown as "02".
-        float minutes = timer.timer / 60;
-        float seconds = timer.timer % 60;
-        // Tenths of a second: 12.34 s gives 123.4 % 10 = 3.4, shown as "03".
-        float fraction = (timer.timer * 10) % 10;
-
-        timer.timerText = string.Format("{0:00}:{1:00}:{2:00}", minutes, seconds, fraction);
+        timer.timerText = ToTimeString(timer.timer);
     }
 
     public int RemoveCoin()
@@ -579,9 +562,10 @@ public class GameManager : MonoBehaviour
     {
         string timerText;
 
-        float minutes = time / 60;
-        float seconds = time % 60;
-        float fraction = (time * 10) % 10;
+        int minutes = Mathf.FloorToInt(time / 60);
+        int seconds = Mathf.FloorToInt(time % 60);
+        // Tenths of a second: 12.34 s gives 123.4 % 10 = 3.4, shown as "03".
+        int fraction = Mathf.FloorToInt((time * 10) % 10);
 
         timerText = string.Format("{0:00}:{1:00}:{2:00}", minutes, seconds, fraction);
         return timerText;
@@ -641,8 +625,8 @@ private GameObject FindChild(string pRoot, string pName)
         {
             if (scenesNames[i] == s)
             {
-                // Save data is offset by 3 from scene indices; a match at index below 3 throws.
-                x = logros[i - 3].coinsObtain.Count;
+                // Playable levels begin at scene index 5, as in SetCurrentLevel.
+                x = logros[i - 5].coinsObtain.Count;
                 break;
             }
         }

@@ -452,8 +452,8 @@ public class HUD : MonoBehaviour
 		}
 		
 		public void restartCoinBoard(){
-			// Here the hidden-coin scenes are indices 3, 7, 11, and so on.
-			if((Application.loadedLevel-3)%4==0){
+			// Boss levels (indices 8, 12, 16, 20, 24) have no coins, as in StartLevel.
+			if((Application.loadedLevel-4)%4==0){
 				coinContainer.gameObject.SetActive(false);
 				coinsLevelBoard.SetActive(false);
 			}else{

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 
 /// <summary>
 /// World-map controller: titles islands as the camera pans, locks and unlocks stage buttons, parks
@@ -513,7 +512,7 @@ public class Home : MonoBehaviour
 
             coinsLevel = logro.coinsObtain.Count;
             // Minutes, seconds and tenths from logro.tiempo: 83.4 shows "01:23:04".
-            timmerBox.text = String.Format("{0:00}:{1:00}:{2:00}", logro.tiempo / 60f, logro.tiempo % 60f, logro.tiempo * 10f % 10f);
+            timmerBox.text = gameManager.ToTimeString(logro.tiempo);
             timmerBox.Commit();
 
             // Marker hidden and disabled so it cannot be tapped while the box is open.

@@ -334,6 +334,7 @@ public class LionBoss : BossController {
 
 		ScreenFade.Fade(Color.white,1,0,0.5f,0,true);	
 		particleDeath.Stop();
+		GameManager.Instance.LevelFinish();
 	}
 	
 	// Play linon Running 

@@ -7,12 +7,12 @@ public class PlayerPushButton : MonoBehaviour {
 	public AudioSource sound;
 	
 	/// <summary>
-	/// Opens only when no button is Off; with an empty array the door opens at once. Each call that
+	/// Opens only when no button is released; with an empty array the door opens at once. Each call that
 	/// succeeds moves the door up another 300 units.
 	/// </summary>
 	public bool openDoor(){
 		foreach (PushButton button in buttons) {
-			if(button.state == State.Off){return false;}
+			if(button.state == ButtonState.release){return false;}
 		}
 		if(sound){sound.Play();}
 		iTween.MoveAdd(door.gameObject, Vector3.up * 300, 2);

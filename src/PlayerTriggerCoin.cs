@@ -39,6 +39,8 @@ public class PlayerTriggerCoin : MonoBehaviour {
 			coinAnimation.SetFrame(40);
 			spriteColor = coinSprite.color;
 			coin = gameObject.transform.parent.gameObject;
+			// Counted at its place before it flies: RemoveCoin matches collected coins by place.
+			GameManager.Instance.CoinDone(transform);
 			gameObject.GetComponent<BoxCollider>().enabled = false;
 		}
 	}

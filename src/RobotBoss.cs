@@ -452,6 +452,7 @@ public class RobotBoss: BossController {
 
 		ScreenFade.Fade(Color.white,1,0,0.5f,0,true);	
 		particleDeath.Stop();
+		GameManager.Instance.LevelFinish();
 		
 		hit = false;
 		

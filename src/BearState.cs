@@ -1,0 +1,10 @@
+public enum BearState
+{
+    bearRun,
+    bearWait,
+    bearWait2,
+    bearFall,
+    bearFly,
+    bearDeath,
+    bearAttack
+}

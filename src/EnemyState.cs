@@ -1,0 +1,7 @@
+public enum EnemyState
+{
+    Normal,
+    Alert,
+    Attack,
+    Dead
+}

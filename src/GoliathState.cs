@@ -1,0 +1,7 @@
+public enum GoliathState
+{
+    goliathWait,
+    goliathRun,
+    goliathAttack,
+    goliathDeath
+}

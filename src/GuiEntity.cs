@@ -1,0 +1,7 @@
+/// <summary>
+/// GUI state of the game; GameManager only creates it.
+/// </summary>
+[System.Serializable]
+public class GuiEntity
+{
+}

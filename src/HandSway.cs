@@ -1,0 +1,5 @@
+public enum HandSway
+{
+    right,
+    left
+}

@@ -1,0 +1,7 @@
+public enum Language
+{
+    English,
+    Spanish,
+    Korean,
+    French
+}

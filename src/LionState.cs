@@ -1,0 +1,7 @@
+public enum LionState
+{
+    lionRun,
+    lionWait,
+    lionJump,
+    lionDeath
+}

@@ -1,0 +1,9 @@
+public enum SwipeDirection
+{
+    None,
+    Right,
+    Left,
+    Up,
+    Down,
+    Accelerometer
+}

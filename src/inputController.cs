@@ -1,0 +1,6 @@
+public enum inputController
+{
+    Accelerometer,
+    SwipeController,
+    Keyboard
+}
