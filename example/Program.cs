@@ -169,7 +169,7 @@ public static class Program
 
     // A touch that begins in the middle of the screen, moves and ends 150 px that way (or where it
     // began, for a tap), one frame a phase.
-    static void Swipe(string direction)
+    public static void Swipe(string direction)
     {
         Vector2 move;
         switch (direction)
