@@ -73,6 +73,8 @@ public static class Scenes
 
         // The sprite collection's looping clips (the rest play once and then complete).
         Host.LoopedClips.UnionWith(LoopedClips);
+        // The ledge grab is short: PlayerClimb starts the climb over when it has not ended in 0.2 s.
+        Host.ClipLengths["climb"] = 0.15f;
 
         // PlayerDriving loads the car by path. The bullets are prefabs that the inspector names;
         // registered too, they are assets kept across loads whose clones come out active.
@@ -417,10 +419,8 @@ public static class Scenes
             Host.ControllerHit(player, ground, Vector3.up);
             return true;
         }
-        if (controller.isGrounded)
-        {
-            Host.Ground(player, false);
-        }
+        // Off the ground he is not grounded, though the last move (upward) already left Below unset.
+        Host.Ground(player, false);
         return false;
     }
 
@@ -453,6 +453,7 @@ public static class Scenes
         PreHome menu = go.AddComponent<PreHome>();
         menu.musicBK = go.AddComponent<AudioSource>();
         menu.musicBK.loop = true;
+        menu.musicBK.clip = Clip("menuMusic");
         menu.background = new Texture2D(2400, 1200);
 
         menu.playButton = Text("PlayText", MenuButton("Play", go, gmObj, "HomePlay", null, 440, 0).transform, "");
@@ -662,6 +663,7 @@ public static class Scenes
         coin.coinSprite = go.AddComponent<tk2dSprite>();
         coin.coinAnimation = go.AddComponent<tk2dSpriteAnimator>();
         coin.coinSound = go.AddComponent<AudioSource>();
+        coin.coinSound.clip = Clip("coin");
         coin.glow = Obj("Glow", go.transform).AddComponent<ParticleSystem>();
         coin.glowExplosion = Obj("GlowExplosion", go.transform);
         coin.pt = ParticlesManager.Instance;
@@ -732,6 +734,8 @@ public static class Scenes
         go.layer = kind == Enemies.Crow ? 27 : 20;
         CapsuleCollider body = go.AddComponent<CapsuleCollider>();
         Rigidbody rigid = go.AddComponent<Rigidbody>();
+        // The host has no ground under a body: walkers keep their height, the crow flies.
+        rigid.useGravity = false;
         go.AddComponent<Renderer>();
         tk2dSprite sprite = go.AddComponent<tk2dSprite>();
         tk2dSpriteAnimator animator = go.AddComponent<tk2dSpriteAnimator>();
@@ -895,10 +899,11 @@ public static class Scenes
         GameObject gmObj = GameManagerObject();
         Cam("TutorialCamera", 380);
         tk2dTextMesh text = Text("Texto", null, "", 0, 200);
-        text.gameObject.AddComponent<CultureForSprites>().keyString = "Tutorial1";
 
         GameObject go = Inactive("HelpManager", null);
         HelpManager help = go.AddComponent<HelpManager>();
+        // After HelpManager, whose Start sets the help's first key before the text's Start reads it.
+        text.gameObject.AddComponent<CultureForSprites>().keyString = "Tutorial1";
         help.text = text;
         help.sprite = Sprite("HelpImage", go.transform);
         // Help 0: the moves, then the map; help 1: the special moves, then the main menu.
@@ -942,7 +947,8 @@ public static class Scenes
         return go;
     }
 
-    // A pooled shot on the bullet layer 19; BulletBoss shots also switch off on a hit.
+    // A pooled shot on the bullet layer 19 (Bullet parks it after a hit; BulletBoss would switch
+    // the pooled shot off for good, as nothing turns it on again).
     static GameObject BulletPrefab(string name)
     {
         GameObject go = Inactive(name, null);
@@ -954,10 +960,6 @@ public static class Scenes
         body.isKinematic = true;
         body.useGravity = false;
         go.AddComponent<Bullet>();
-        if (name == "BulletBoss")
-        {
-            go.AddComponent<BulletBoss>();
-        }
         return go;
     }
 
@@ -1133,14 +1135,32 @@ public static class Scenes
 public class GroundPhysics : MonoBehaviour
 {
     public bool standing;
+    bool contact;
 
     void Update()
     {
         standing = Scenes.GroundContact(gameObject);
     }
 
+    // Also within each of his moves, as Unity delivers a move's hits (a fall's landing) inside Move.
+    void OnEnable()
+    {
+        Host.Moved += Moved;
+    }
+
+    void Moved(CharacterController controller)
+    {
+        if (controller.gameObject == gameObject && !contact)
+        {
+            contact = true;
+            standing = Scenes.GroundContact(gameObject);
+            contact = false;
+        }
+    }
+
     void OnDisable()
     {
+        Host.Moved -= Moved;
         standing = false;
     }
 }

@@ -20,7 +20,7 @@ public class CrowEnemy : Enemy
 		deathAnimation = "death";
 		hitAnimation = "hit";
 		enemyState = EnemyState.Normal;
-		// Crow keeps elapsedTime relative and re-bases it on each turn in Update.
+		// Crow keeps elapsedTime relative and re-bases it at each restart and turn.
 		enemy = gameObject.GetComponent<EnemyController>();
 		tempTime = enemy.elapsedTime;
 	}
@@ -36,6 +36,7 @@ public class CrowEnemy : Enemy
 		hit = false;
 		gameObject.layer = 20;
 		enabled = true;
+		enemy.elapsedTime = tempTime + Time.time;
 		// Respawns return the crow to the position stored here, the one it had at its last
 		// restart.
 		defaultPosition = gameObject.transform.position;
@@ -116,6 +117,7 @@ public class CrowEnemy : Enemy
 		gameObject.layer = 2;
 		// z 110 moves the falling crow behind the scene.
 		transform.position = new Vector3 (transform.position.x, transform.position.y, 110);
+		CancelInvoke ();
 		Invoke ("restartEnemy",enemy.deathTime);
 	}
 
@@ -139,6 +141,7 @@ public class CrowEnemy : Enemy
 		enemyState = EnemyState.Normal;
 		hit = false;
 		gameObject.layer = 20;
+		enemy.elapsedTime = tempTime + Time.time;
 		gameObject.transform.position = defaultPosition;
 	}
 

@@ -12,7 +12,7 @@ public abstract class Enemy : MonoBehaviour
 	public float tempAlertTime;
 	public EnemyState enemyState;
 	public LayerMask layerMask;
-	public Vector3 direction;
+	public Vector3 direction = Vector3.right;
 	
 	/// <summary>
 	/// Turns the controller's relative times into absolute times. An elapsedTime of 20 at Time.time

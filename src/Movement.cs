@@ -298,6 +298,7 @@ public class Movement : MonoBehaviour {
 		// behaviours that are already enabled stay on while driving.
 		playerDriving = IMovementBehavior<PlayerDriving>.Instance;
 		playerDriving.enabled = true;
+		playerDriving.changeDirection(playerDriving.playerSwipeDirection());
 		playerDriving.move();
 	}
 	public void swingPendulum(){

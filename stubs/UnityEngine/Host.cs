@@ -10,6 +10,10 @@ namespace UnityEngine
         public static HashSet<string> LoopedClips = new HashSet<string>();
         public static List<string> MoviesPlayed = new List<string>();
 
+        // Called at the end of each CharacterController.Move, where the host plays that move's
+        // contacts (grounded state, controller hits).
+        public static Action<CharacterController> Moved;
+
         // Exceptions thrown by game code during callbacks and engine errors (Unity logs them and goes on).
         public static List<Exception> Errors { get { return World.errors; } }
 
@@ -32,6 +36,7 @@ namespace UnityEngine
             ClipLengths.Clear();
             LoopedClips.Clear();
             MoviesPlayed.Clear();
+            Moved = null;
         }
 
         public static void SetBuildList(params string[] sceneNames)

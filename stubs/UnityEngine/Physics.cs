@@ -248,7 +248,7 @@ namespace UnityEngine
         public Vector3 angularVelocity;
         public float mass = 1f;
         public float drag;
-        public bool isKinematic;
+        bool kinematic;
         public bool useGravity = true;
         public RigidbodyConstraints constraints;
         public float sleepVelocity = 0.14f;
@@ -261,6 +261,21 @@ namespace UnityEngine
             {
                 v = value;
                 sleeping = false;
+            }
+        }
+
+        // A body made kinematic drops its velocity (a pooled shot fired again starts from rest).
+        public bool isKinematic
+        {
+            get { return kinematic; }
+            set
+            {
+                if (value)
+                {
+                    v = Vector3.zero;
+                    angularVelocity = Vector3.zero;
+                }
+                kinematic = value;
             }
         }
 
@@ -369,7 +384,10 @@ namespace UnityEngine
             flags = f;
             float dt = Time.deltaTime;
             lastVelocity = dt > 0f ? motion / dt : Vector3.zero;
-            return f;
+            // Unity delivers a move's controller hits within Move: the host may play them here.
+            if (Host.Moved != null)
+                Host.Moved(this);
+            return flags;
         }
 
         // Speed in units per second; gravity builds up while not grounded.
