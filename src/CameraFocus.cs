@@ -7,13 +7,6 @@ public class CameraFocus : MonoBehaviour
 {
     public Transform[] targets = new Transform[1];
 
-    private CameraScrolling cameraScrolling;
-
-    void Awake()
-    {
-        cameraScrolling = GetComponent<CameraScrolling>();
-    }
-
     void Start()
     {
         restartTarget();
@@ -24,10 +17,6 @@ public class CameraFocus : MonoBehaviour
     /// </summary>
     public void restartTarget()
     {
-        if (cameraScrolling == null)
-        {
-            cameraScrolling = GetComponent<CameraScrolling>();
-        }
-        cameraScrolling.SetTarget(targets.Length > 0 ? targets[0] : null, false);
+        GetComponent<CameraScrolling>().target = targets[0];
     }
 }

@@ -6,30 +6,13 @@ using UnityEngine;
 /// </summary>
 public class CameraScrolling : MonoBehaviour
 {
+    // Followed by the camera; null stops it where it is.
     public Transform target;
     // How fast the camera closes on its goal; 0 holds it still.
     public float springiness = 4.0f;
     // How far ahead of the target the camera looks, to the side it faces (or above it, for up).
     public float lookAhead = 150.0f;
     public CameraType side = CameraType.right;
-
-    /// <summary>
-    /// Follows newTarget from now on; snap puts the camera on its goal at once. A null target stops
-    /// the camera where it is.
-    /// </summary>
-    public void SetTarget(Transform newTarget, bool snap = false)
-    {
-        target = newTarget;
-        if (target && snap)
-        {
-            transform.position = GetGoalPosition();
-        }
-    }
-
-    public Transform GetTarget()
-    {
-        return target;
-    }
 
     /// <summary>
     /// Looks ahead to this side from now on (0 right, 1 left, 2 up).

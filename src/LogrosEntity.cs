@@ -14,8 +14,4 @@ public class LogrosEntity
     // Best time in seconds; 0 means none yet.
     public float tiempo;
     public bool tutorialActive;
-
-    public LogrosEntity()
-    {
-    }
 }

@@ -1,12 +1,12 @@
 using UnityEngine;
 
 /// <summary>
-/// An effect that a coin asks for. ParticlesManager is one, so the scene's manager can fill the
-/// coin's field itself; any other one hands the effect on to the scene's manager.
+/// An effect that a coin asks for, played by the scene's ParticlesManager (a ParticleTrigger
+/// itself, so it can fill the coin's field).
 /// </summary>
 public class ParticleTrigger : MonoBehaviour
 {
-    public virtual void setParticle(int index, Vector3 position)
+    public void setParticle(int index, Vector3 position)
     {
         ParticlesManager.Instance.setAnimation(index, position);
     }

@@ -47,9 +47,4 @@ public class ParticlesManager : ParticleTrigger
         effect.transform.position = position;
         effect.Play();
     }
-
-    public override void setParticle(int index, Vector3 position)
-    {
-        setAnimation(index, position);
-    }
 }

@@ -52,22 +52,17 @@ public class PlayerManager : MonoBehaviour
     private List<Renderer> hiddenRenderers = new List<Renderer>();
 
     /// <summary>
-    /// At each level start (fromCheckpoint false) or at the last checkpoint (true): the player
-    /// appears there, alive, with the camera on him, drops to the ground and then plays.
+    /// At each level start (HUD passes false; the checkpoint restart goes through changePosition):
+    /// the player appears at his spawn point, alive, with the camera on him, drops and then plays.
     /// </summary>
-    public void preparePlayer(bool fromCheckpoint)
+    public void preparePlayer(bool state)
     {
         init();
         gameObject.SetActive(true);
         frozen = false;
         stopHit();
         showPlayer();
-        Vector3 start = player.spawnPoint;
-        if (fromCheckpoint && CasualDataEntity.checkpointPosition != Vector3.zero)
-        {
-            start = CasualDataEntity.checkpointPosition;
-        }
-        changePosition(start);
+        changePosition(player.spawnPoint);
     }
 
     /// <summary>

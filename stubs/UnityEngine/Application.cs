@@ -48,17 +48,13 @@ namespace UnityEngine
         }
 
         // Done on a later frame: the load runs at the end of the current (or next) frame.
-        public static AsyncOperation LoadLevelAsync(int index)
+        public static AsyncOperation LoadLevelAsync(string name)
         {
+            int index = IndexOf(name);
             AsyncOperation op = new AsyncOperation();
             if (Check(index))
                 pendingLoads.Add(new KeyValuePair<int, AsyncOperation>(index, op));
             return op;
-        }
-
-        public static AsyncOperation LoadLevelAsync(string name)
-        {
-            return LoadLevelAsync(IndexOf(name));
         }
 
         static int IndexOf(string name)
@@ -130,15 +126,8 @@ namespace UnityEngine
         // A prefab the host registered, else a TextAsset from the Resources folder beside the assemblies.
         public static Object Load(string path)
         {
-            return Load(path, typeof(Object));
-        }
-
-        public static Object Load(string path, Type systemTypeInstance)
-        {
-            if (prefabs.TryGetValue(path, out GameObject prefab) && prefab != null && systemTypeInstance.IsInstanceOfType(prefab))
+            if (prefabs.TryGetValue(path, out GameObject prefab) && prefab != null)
                 return prefab;
-            if (!systemTypeInstance.IsAssignableFrom(typeof(TextAsset)))
-                return null;
             string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".txt");
             if (!File.Exists(file))
                 return null;
@@ -146,11 +135,6 @@ namespace UnityEngine
             asset.name = Path.GetFileName(path);
             asset.content = File.ReadAllText(file);
             return asset;
-        }
-
-        public static T Load<T>(string path) where T : Object
-        {
-            return Load(path, typeof(T)) as T;
         }
 
         public static AsyncOperation UnloadUnusedAssets()
@@ -162,38 +146,13 @@ namespace UnityEngine
     public enum FullScreenMovieControlMode
     {
         Full = 0,
-        Minimal = 1,
-        CancelOnInput = 2,
-        Hidden = 3
-    }
-
-    public enum FullScreenMovieScalingMode
-    {
-        None = 0,
-        AspectFit = 1,
-        AspectFill = 2,
-        Fill = 3
+        CancelOnInput = 2
     }
 
     // Nothing is played: the movie's name is recorded in Host.MoviesPlayed.
     public static class Handheld
     {
-        public static bool PlayFullScreenMovie(string path)
-        {
-            return PlayFullScreenMovie(path, Color.black, FullScreenMovieControlMode.Full, FullScreenMovieScalingMode.AspectFit);
-        }
-
-        public static bool PlayFullScreenMovie(string path, Color bgColor)
-        {
-            return PlayFullScreenMovie(path, bgColor, FullScreenMovieControlMode.Full, FullScreenMovieScalingMode.AspectFit);
-        }
-
         public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode)
-        {
-            return PlayFullScreenMovie(path, bgColor, controlMode, FullScreenMovieScalingMode.AspectFit);
-        }
-
-        public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode, FullScreenMovieScalingMode scalingMode)
         {
             Host.MoviesPlayed.Add(path);
             return true;

@@ -25,24 +25,16 @@ namespace UnityEngine
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
         public Component GetComponent(Type type) { return owner.GetComponent(type); }
         public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
-        public Component[] GetComponents(Type type) { return owner.GetComponents(type); }
-        public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
-        public Component GetComponentInChildren(Type type) { return owner.GetComponentInChildren(type); }
         public T[] GetComponentsInChildren<T>() { return owner.GetComponentsInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return owner.GetComponentsInChildren<T>(includeInactive); }
 
         public void SendMessage(string methodName) { owner.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value) { owner.SendMessage(methodName, value); }
         public void SendMessage(string methodName, object value, SendMessageOptions options) { owner.SendMessage(methodName, value, options); }
-        public void SendMessage(string methodName, SendMessageOptions options) { owner.SendMessage(methodName, options); }
 
         public Renderer renderer { get { return owner.renderer; } }
         public Rigidbody rigidbody { get { return owner.rigidbody; } }
         public Collider collider { get { return owner.collider; } }
         public AudioSource audio { get { return owner.audio; } }
         public Camera camera { get { return owner.camera; } }
-        public Animation animation { get { return owner.animation; } }
-        public ParticleSystem particleSystem { get { return owner.particleSystem; } }
         public GUITexture guiTexture { get { return owner.guiTexture; } }
     }
 

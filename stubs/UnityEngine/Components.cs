@@ -16,21 +16,6 @@ namespace UnityEngine
             set { aspectRatio = value; }
         }
 
-        // The first enabled camera tagged MainCamera on an active object.
-        public static Camera main
-        {
-            get
-            {
-                foreach (GameObject go in GameObject.FindGameObjectsWithTag("MainCamera"))
-                {
-                    Camera c = go.GetComponent<Camera>();
-                    if (c != null && c.enabled)
-                        return c;
-                }
-                return null;
-            }
-        }
-
         public Vector3 ScreenToWorldPoint(Vector3 position)
         {
             float halfH = orthographicSize, halfW = orthographicSize * aspect;
@@ -60,35 +45,18 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        public Color color = Color.white;
     }
 
     public class Renderer : Component
     {
         public bool enabled = true;
-        Material own;
-
-        public Material material
-        {
-            get
-            {
-                if (own == null)
-                    own = new Material();
-                return own;
-            }
-            set { own = value; }
-        }
-
     }
 
     public class AudioClip : Object
     {
-        internal float clipLength;
-
-        public float length { get { return clipLength; } }
     }
 
-    // Play state only; a clip without loop stops after its length (real time).
+    // Play state only: clips have no length, so a source plays until stopped.
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
@@ -98,25 +66,16 @@ namespace UnityEngine
         public bool mute;
         bool playing;
         bool paused;
-        double startedAt;
 
         public bool isPlaying
         {
-            get
-            {
-                if (!playing || paused || clip == null)
-                    return false;
-                if (loop || clip.length <= 0f)
-                    return true;
-                return Time.realNow - startedAt < clip.length / (pitch > 0f ? pitch : 1f);
-            }
+            get { return playing && !paused && clip != null; }
         }
 
         public void Play()
         {
             playing = true;
             paused = false;
-            startedAt = Time.realNow;
         }
 
         public void Stop()
@@ -135,7 +94,6 @@ namespace UnityEngine
     public class AudioListener : Behaviour
     {
         public static bool pause;
-        public static float volume = 1f;
     }
 
     public class ParticleSystem : Component
@@ -151,31 +109,20 @@ namespace UnityEngine
 
     public class Animation : Behaviour
     {
-        bool playing;
-
-        public bool isPlaying { get { return playing; } }
-
         public bool Play()
         {
-            playing = true;
             return true;
         }
-
-        public void Stop() { playing = false; }
     }
 
     public class Texture : Object
     {
-        public int width { get; set; }
-        public int height { get; set; }
     }
 
     public class Texture2D : Texture
     {
         public Texture2D(int width, int height)
         {
-            this.width = width;
-            this.height = height;
         }
     }
 

@@ -131,13 +131,11 @@ namespace UnityEngine
             return default(T);
         }
 
-        public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        public T[] GetComponentsInChildren<T>()
         {
             List<T> list = new List<T>();
             foreach (Transform t in ownTransform.Subtree())
-                if (includeInactive || t.gameObject.activeInHierarchy)
+                if (t.gameObject.activeInHierarchy)
                     list.AddRange(t.gameObject.GetComponents<T>());
             return list.ToArray();
         }
@@ -167,8 +165,6 @@ namespace UnityEngine
         public Collider collider { get { return GetComponent<Collider>(); } }
         public AudioSource audio { get { return GetComponent<AudioSource>(); } }
         public Camera camera { get { return GetComponent<Camera>(); } }
-        public Animation animation { get { return GetComponent<Animation>(); } }
-        public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
         public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
 
         // Active objects only; "a/b" is b under an object named a ("/a/b": a is a root).

@@ -32,7 +32,6 @@ namespace UnityEngine
             PlayerPrefs.file = null;
             PlayerPrefs.Clear();
             AudioListener.pause = false;
-            AudioListener.volume = 1f;
             ClipLengths.Clear();
             LoopedClips.Clear();
             MoviesPlayed.Clear();
@@ -75,23 +74,13 @@ namespace UnityEngine
 
         public static void Trigger(GameObject a, GameObject b)
         {
-            Pair(a, b, "OnTriggerEnter");
-        }
-
-        public static void TriggerExit(GameObject a, GameObject b)
-        {
-            Pair(a, b, "OnTriggerExit");
-        }
-
-        static void Pair(GameObject a, GameObject b, string message)
-        {
             if (Ignored(a, b))
                 return;
             Collider ca = a.GetComponent<Collider>(), cb = b.GetComponent<Collider>();
             Deliver(() =>
             {
-                Send(a, message, cb);
-                Send(b, message, ca);
+                Send(a, "OnTriggerEnter", cb);
+                Send(b, "OnTriggerEnter", ca);
             });
         }
 
@@ -101,23 +90,9 @@ namespace UnityEngine
                 return;
             Deliver(() =>
             {
-                Send(a, "OnCollisionEnter", MakeCollision(a, b));
-                Send(b, "OnCollisionEnter", MakeCollision(b, a));
+                Send(a, "OnCollisionEnter", new Collision { other = b });
+                Send(b, "OnCollisionEnter", new Collision { other = a });
             });
-        }
-
-        static Collision MakeCollision(GameObject self, GameObject other)
-        {
-            Collider mine = self.GetComponent<Collider>(), theirs = other.GetComponent<Collider>();
-            Vector3 point = theirs != null ? theirs.ClosestPoint(self.transform.position) : other.transform.position;
-            Vector3 normal = (self.transform.position - point).normalized;
-            Rigidbody ra = self.GetComponent<Rigidbody>(), rb = other.GetComponent<Rigidbody>();
-            Collision c = new Collision();
-            c.other = other;
-            c.otherCollider = theirs;
-            c.relative = (rb != null ? rb.velocity : Vector3.zero) - (ra != null ? ra.velocity : Vector3.zero);
-            c.contactPoints = new[] { new ContactPoint { contactPoint = point, contactNormal = normal, self = mine, other = theirs } };
-            return c;
         }
 
         // moveDirection is taken as -normal (a side hit moves right or left, a landing moves down).
@@ -127,13 +102,10 @@ namespace UnityEngine
                 return;
             Collider theirs = hit.GetComponent<Collider>();
             ControllerColliderHit h = new ControllerColliderHit();
-            h.hitController = player.GetComponent<CharacterController>();
             h.hitCollider = theirs;
             h.hitObject = hit;
-            h.hitNormal = normal;
             h.hitDirection = Vector3.zero - normal.normalized;
             h.hitPoint = theirs != null ? theirs.ClosestPoint(player.transform.position) : hit.transform.position;
-            h.hitLength = h.hitController != null ? h.hitController.velocity.magnitude * Time.deltaTime : 0f;
             Deliver(() => Send(player, "OnControllerColliderHit", h));
         }
 

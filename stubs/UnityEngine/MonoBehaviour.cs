@@ -20,18 +20,8 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(string methodName)
         {
-            return StartCoroutine(methodName, false, null);
-        }
-
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            return StartCoroutine(methodName, true, value);
-        }
-
-        Coroutine StartCoroutine(string methodName, bool hasArg, object value)
-        {
             object[] args;
-            MethodInfo m = World.PickMethod(GetType(), methodName, hasArg, value, out args);
+            MethodInfo m = World.PickMethod(GetType(), methodName, false, null, out args);
             if (m == null)
             {
                 World.Report(new MissingMethodException("Coroutine '" + methodName + "' couldn't be started!"));
@@ -94,9 +84,6 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         internal bool done;
-
-        public bool isDone { get { return done; } }
-        public float progress { get { return done ? 1f : 0f; } }
     }
 
     public sealed class Coroutine : YieldInstruction

@@ -52,18 +52,15 @@ namespace UnityEngine
 
         public static implicit operator bool(Object exists) { return !Same(exists, null); }
 
-        public static void Destroy(Object obj) { Destroy(obj, 0f); }
-
-        // Takes effect at the end of the frame (or after t seconds of game time).
-        public static void Destroy(Object obj, float t)
+        // Takes effect at the end of the frame.
+        public static void Destroy(Object obj)
         {
             if ((object)obj == null || obj.destroyed)
                 return;
-            World.ScheduleDestroy(obj, t);
+            World.ScheduleDestroy(obj);
         }
 
-        public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
-        public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
+        public static void DestroyObject(Object obj) { Destroy(obj); }
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -98,11 +95,6 @@ namespace UnityEngine
         {
             List<Object> found = World.FindAll(type);
             return found.Count > 0 ? found[0] : null;
-        }
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            return (T)FindObjectOfType(typeof(T));
         }
 
         public static T[] FindObjectsOfType<T>() where T : Object

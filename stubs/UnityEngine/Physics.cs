@@ -35,97 +35,45 @@ namespace UnityEngine
             return ignored[layer1 & 31, layer2 & 31];
         }
 
-        public static bool Raycast(Vector3 origin, Vector3 direction)
-        {
-            return Cast(origin, direction, float.PositiveInfinity, DefaultRaycastLayers, out RaycastHit hit);
-        }
-
         public static bool Raycast(Vector3 origin, Vector3 direction, float distance)
         {
-            return Cast(origin, direction, distance, DefaultRaycastLayers, out RaycastHit hit);
+            return Cast(origin, direction, distance, DefaultRaycastLayers);
         }
 
         public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask)
         {
-            return Cast(origin, direction, distance, layerMask, out RaycastHit hit);
-        }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo)
-        {
-            return Cast(origin, direction, float.PositiveInfinity, DefaultRaycastLayers, out hitInfo);
-        }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance)
-        {
-            return Cast(origin, direction, distance, DefaultRaycastLayers, out hitInfo);
-        }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask)
-        {
-            return Cast(origin, direction, distance, layerMask, out hitInfo);
-        }
-
-        public static bool Raycast(Ray ray)
-        {
-            return Cast(ray.origin, ray.direction, float.PositiveInfinity, DefaultRaycastLayers, out RaycastHit hit);
-        }
-
-        public static bool Raycast(Ray ray, float distance)
-        {
-            return Cast(ray.origin, ray.direction, distance, DefaultRaycastLayers, out RaycastHit hit);
-        }
-
-        public static bool Raycast(Ray ray, float distance, int layerMask)
-        {
-            return Cast(ray.origin, ray.direction, distance, layerMask, out RaycastHit hit);
-        }
-
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo)
-        {
-            return Cast(ray.origin, ray.direction, float.PositiveInfinity, DefaultRaycastLayers, out hitInfo);
+            return Cast(origin, direction, distance, layerMask);
         }
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
         {
-            return Cast(ray.origin, ray.direction, distance, DefaultRaycastLayers, out hitInfo);
-        }
-
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask)
-        {
-            return Cast(ray.origin, ray.direction, distance, layerMask, out hitInfo);
-        }
-
-        // Nearest enabled collider box of an active object on a layer in the mask, within distance.
-        // A box that holds the origin is not hit (as PhysX).
-        static bool Cast(Vector3 origin, Vector3 direction, float distance, int layerMask, out RaycastHit hitInfo)
-        {
             hitInfo = new RaycastHit();
+            return Cast(ray.origin, ray.direction, distance, DefaultRaycastLayers);
+        }
+
+        // Whether an enabled collider box of an active object on a layer in the mask lies within distance.
+        // A box that holds the origin is not hit (as PhysX).
+        static bool Cast(Vector3 origin, Vector3 direction, float distance, int layerMask)
+        {
             float len = direction.magnitude;
             if (len == 0f || distance < 0f)
                 return false;
             Vector3 dir = direction / len;
-            float best = float.PositiveInfinity;
             foreach (Object o in World.FindAll(typeof(Collider)))
             {
                 Collider c = (Collider)o;
                 if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0)
                     continue;
                 c.WorldBox(out Vector3 min, out Vector3 max);
-                if (!Slab(origin, dir, min, max, out float t, out Vector3 normal) || t > distance || t >= best)
-                    continue;
-                best = t;
-                hitInfo.collider = c;
-                hitInfo.distance = t;
-                hitInfo.point = origin + dir * t;
-                hitInfo.normal = normal;
+                if (Slab(origin, dir, min, max, out float t) && t <= distance)
+                    return true;
             }
-            return best != float.PositiveInfinity;
+            return false;
         }
 
-        static bool Slab(Vector3 o, Vector3 d, Vector3 min, Vector3 max, out float tEnter, out Vector3 normal)
+        static bool Slab(Vector3 o, Vector3 d, Vector3 min, Vector3 max, out float tEnter)
         {
             tEnter = float.NegativeInfinity;
-            normal = Vector3.zero;
             float tExit = float.PositiveInfinity;
             float[] oa = { o.x, o.y, o.z }, da = { d.x, d.y, d.z }, mina = { min.x, min.y, min.z }, maxa = { max.x, max.y, max.z };
             for (int i = 0; i < 3; i++)
@@ -140,12 +88,7 @@ namespace UnityEngine
                 float t2 = (maxa[i] - oa[i]) / da[i];
                 float near = Math.Min(t1, t2), far = Math.Max(t1, t2);
                 if (near > tEnter)
-                {
                     tEnter = near;
-                    float[] n = { 0f, 0f, 0f };
-                    n[i] = da[i] > 0f ? -1f : 1f;
-                    normal = new Vector3(n[0], n[1], n[2]);
-                }
                 tExit = Math.Min(tExit, far);
             }
             return tEnter >= 0f && tEnter <= tExit;
@@ -156,20 +99,6 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public bool isTrigger;
-
-        public Rigidbody attachedRigidbody
-        {
-            get
-            {
-                for (Transform t = transform; t != null; t = t.parent)
-                {
-                    Rigidbody r = t.gameObject.GetComponent<Rigidbody>();
-                    if (r != null)
-                        return r;
-                }
-                return null;
-            }
-        }
 
         // The collider's box in its own transform's space.
         internal virtual void LocalBox(out Vector3 center, out Vector3 size)
@@ -247,7 +176,6 @@ namespace UnityEngine
         bool sleeping;
         public Vector3 angularVelocity;
         public float mass = 1f;
-        public float drag;
         bool kinematic;
         public bool useGravity = true;
         public RigidbodyConstraints constraints;
@@ -287,53 +215,30 @@ namespace UnityEngine
             sleeping = true;
         }
 
-        public Vector3 position
-        {
-            get { return transform.position; }
-            set { transform.position = value; }
-        }
-
         public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
 
         public void AddForce(Vector3 force, ForceMode mode)
         {
             if (isKinematic)
                 return;
-            switch (mode)
-            {
-                case ForceMode.Force:
-                    velocity += force / mass * Time.fixedDeltaTime;
-                    break;
-                case ForceMode.Acceleration:
-                    velocity += force * Time.fixedDeltaTime;
-                    break;
-                case ForceMode.Impulse:
-                    velocity += force / mass;
-                    break;
-                case ForceMode.VelocityChange:
-                    velocity += force;
-                    break;
-            }
+            if (mode == ForceMode.VelocityChange)
+                velocity += force;
+            else
+                velocity += force / mass * Time.fixedDeltaTime;
         }
-
-        public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z), ForceMode.Force); }
-
-        public void AddRelativeForce(Vector3 force) { AddRelativeForce(force, ForceMode.Force); }
 
         public void AddRelativeForce(Vector3 force, ForceMode mode)
         {
             AddForce(transform.TransformDirection(force), mode);
         }
 
-        // One physics step: gravity, drag, frozen axes, then the move.
+        // One physics step: gravity, frozen axes, then the move.
         internal void Step(float dt)
         {
             if (isKinematic || sleeping || destroyed)
                 return;
             if (useGravity)
                 v += Physics.gravity * dt;
-            if (drag > 0f)
-                v *= Mathf.Clamp01(1f - drag * dt);
             if ((constraints & RigidbodyConstraints.FreezePositionX) != 0)
                 v.x = 0f;
             if ((constraints & RigidbodyConstraints.FreezePositionY) != 0)
@@ -402,42 +307,22 @@ namespace UnityEngine
 
     public class ControllerColliderHit
     {
-        internal CharacterController hitController;
         internal Collider hitCollider;
         internal GameObject hitObject;
-        internal Vector3 hitPoint, hitNormal, hitDirection;
-        internal float hitLength;
+        internal Vector3 hitPoint, hitDirection;
 
-        public CharacterController controller { get { return hitController; } }
         public Collider collider { get { return hitCollider; } }
         public GameObject gameObject { get { return hitObject; } }
         public Transform transform { get { return hitObject.transform; } }
-        public Rigidbody rigidbody { get { return hitObject.GetComponent<Rigidbody>(); } }
         public Vector3 point { get { return hitPoint; } }
-        public Vector3 normal { get { return hitNormal; } }
         public Vector3 moveDirection { get { return hitDirection; } }
-    }
-
-    public struct ContactPoint
-    {
-        internal Vector3 contactPoint, contactNormal;
-        internal Collider self, other;
-
-        public Vector3 point { get { return contactPoint; } }
-        public Vector3 normal { get { return contactNormal; } }
     }
 
     public class Collision
     {
         internal GameObject other;
-        internal Collider otherCollider;
-        internal ContactPoint[] contactPoints = new ContactPoint[0];
-        internal Vector3 relative;
 
         public GameObject gameObject { get { return other; } }
-        public Collider collider { get { return otherCollider; } }
         public Transform transform { get { return other.transform; } }
-        public Rigidbody rigidbody { get { return other.GetComponent<Rigidbody>(); } }
-        public ContactPoint[] contacts { get { return contactPoints; } }
     }
 }

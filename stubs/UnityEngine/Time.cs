@@ -6,7 +6,6 @@ namespace UnityEngine
         internal const float FrameLength = 0.02f;
 
         internal static double now;
-        internal static double realNow;
         internal static double fixedNow;
         internal static double fixedAccumulator;
         internal static float frameDelta = FrameLength;
@@ -18,7 +17,6 @@ namespace UnityEngine
         public static float deltaTime { get { return inFixedStep ? fixedDelta : frameDelta; } }
         public static float smoothDeltaTime { get { return frameDelta; } }
         public static float unscaledDeltaTime { get { return FrameLength; } }
-        public static float realtimeSinceStartup { get { return (float)realNow; } }
 
         public static float fixedDeltaTime
         {
@@ -34,7 +32,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            now = realNow = fixedNow = fixedAccumulator = 0;
+            now = fixedNow = fixedAccumulator = 0;
             frameDelta = FrameLength;
             fixedDelta = FrameLength;
             scale = 1f;
@@ -44,7 +42,6 @@ namespace UnityEngine
         // Start of a frame: real time moves 0.02 s, game time by that times timeScale.
         internal static void BeginFrame()
         {
-            realNow += 0.02;
             double step = 0.02 * scale;
             frameDelta = (float)step;
             now += step;

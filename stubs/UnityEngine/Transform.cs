@@ -4,12 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum Space
-    {
-        World = 0,
-        Self = 1
-    }
-
     public class Transform : Component, IEnumerable
     {
         internal Vector3 localPos = Vector3.zero;
@@ -66,8 +60,6 @@ namespace UnityEngine
         }
 
         public Vector3 forward { get { return rotation * Vector3.forward; } }
-        public Vector3 right { get { return rotation * Vector3.right; } }
-        public Vector3 up { get { return rotation * Vector3.up; } }
 
         // Setting the parent keeps the world position, rotation and (roughly) scale, as Unity's default.
         public Transform parent
@@ -75,8 +67,6 @@ namespace UnityEngine
             get { return parentTransform; }
             set { SetParent(value, true); }
         }
-
-        public void SetParent(Transform parent) { SetParent(parent, true); }
 
         public void SetParent(Transform newParent, bool worldPositionStays)
         {
@@ -126,10 +116,6 @@ namespace UnityEngine
             }
         }
 
-        public int childCount { get { return children.Count; } }
-
-        public Transform GetChild(int index) { return children[index]; }
-
         // A direct child by name, or a path "a/b" below this transform; inactive children included.
         public Transform Find(string name)
         {
@@ -152,8 +138,6 @@ namespace UnityEngine
             return t;
         }
 
-        public Transform FindChild(string name) { return Find(name); }
-
         public IEnumerator GetEnumerator()
         {
             return children.ToArray().GetEnumerator();
@@ -165,8 +149,6 @@ namespace UnityEngine
             return parentTransform == null ? w : parentTransform.TransformPoint(w);
         }
 
-        public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
-
         public Vector3 InverseTransformPoint(Vector3 p)
         {
             if (parentTransform != null)
@@ -175,49 +157,17 @@ namespace UnityEngine
             return new Vector3(Div(l.x, localScl.x), Div(l.y, localScl.y), Div(l.z, localScl.z));
         }
 
-        public Vector3 InverseTransformPoint(float x, float y, float z) { return InverseTransformPoint(new Vector3(x, y, z)); }
-
         public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
-        public Vector3 TransformDirection(float x, float y, float z) { return TransformDirection(new Vector3(x, y, z)); }
 
-        public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
-
-        public void Translate(Vector3 translation, Space relativeTo)
+        // In the transform's own space.
+        public void Translate(Vector3 translation)
         {
-            position += relativeTo == Space.World ? translation : TransformDirection(translation);
+            position += TransformDirection(translation);
         }
 
-        public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
-        public void Translate(float x, float y, float z, Space relativeTo) { Translate(new Vector3(x, y, z), relativeTo); }
-
-        public void Translate(Vector3 translation, Transform relativeTo)
+        public void Rotate(Vector3 eulerAngles)
         {
-            position += relativeTo == null ? translation : relativeTo.TransformDirection(translation);
-        }
-
-        public void Rotate(Vector3 eulerAngles) { Rotate(eulerAngles, Space.Self); }
-
-        public void Rotate(Vector3 eulerAngles, Space relativeTo)
-        {
-            Quaternion q = Quaternion.Euler(eulerAngles);
-            if (relativeTo == Space.Self)
-                localRot = localRot * q;
-            else
-                rotation = q * rotation;
-        }
-
-        public void Rotate(float xAngle, float yAngle, float zAngle) { Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self); }
-        public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo) { Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo); }
-
-        public void Rotate(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
-
-        public void Rotate(Vector3 axis, float angle, Space relativeTo)
-        {
-            Quaternion q = Quaternion.AngleAxis(angle, axis);
-            if (relativeTo == Space.Self)
-                localRot = localRot * q;
-            else
-                rotation = q * rotation;
+            localRot = localRot * Quaternion.Euler(eulerAngles);
         }
 
         // Self first, then the descendants depth first (a snapshot).

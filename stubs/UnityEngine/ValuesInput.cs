@@ -8,9 +8,6 @@ namespace UnityEngine
     public enum KeyCode
     {
         None = 0,
-        Backspace = 8,
-        Return = 13,
-        Escape = 27,
         Space = 32,
         UpArrow = 273,
         DownArrow = 274,
@@ -22,28 +19,21 @@ namespace UnityEngine
     {
         Began = 0,
         Moved = 1,
-        Stationary = 2,
         Ended = 3,
         Canceled = 4
     }
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
 
         public Touch(int fingerId, Vector2 position, TouchPhase phase)
         {
-            this.fingerId = fingerId;
             this.position = position;
             this.phase = phase;
             deltaPosition = Vector2.zero;
-            deltaTime = 0f;
-            tapCount = 1;
         }
     }
 
@@ -77,18 +67,14 @@ namespace UnityEngine
 
         public static bool HasKey(string key) { return store.ContainsKey(key); }
 
-        public static int GetInt(string key) { return GetInt(key, 0); }
-
-        public static int GetInt(string key, int defaultValue)
+        public static int GetInt(string key)
         {
-            return store.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
+            return store.TryGetValue(key, out object v) && v is int i ? i : 0;
         }
 
-        public static string GetString(string key) { return GetString(key, ""); }
-
-        public static string GetString(string key, string defaultValue)
+        public static string GetString(string key)
         {
-            return store.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
+            return store.TryGetValue(key, out object v) && v is string s ? s : "";
         }
 
         public static void SetInt(string key, int value)
@@ -137,45 +123,10 @@ namespace UnityEngine
     public enum SystemLanguage
     {
         Afrikaans = 0,
-        Arabic = 1,
-        Basque = 2,
-        Belarusian = 3,
-        Bulgarian = 4,
-        Catalan = 5,
-        Chinese = 6,
-        Czech = 7,
-        Danish = 8,
-        Dutch = 9,
         English = 10,
-        Estonian = 11,
-        Faroese = 12,
-        Finnish = 13,
         French = 14,
         German = 15,
-        Greek = 16,
-        Hebrew = 17,
-        Hungarian = 18,
-        Icelandic = 19,
-        Indonesian = 20,
-        Italian = 21,
-        Japanese = 22,
         Korean = 23,
-        Latvian = 24,
-        Lithuanian = 25,
-        Norwegian = 26,
-        Polish = 27,
-        Portuguese = 28,
-        Romanian = 29,
-        Russian = 30,
-        SerboCroatian = 31,
-        Slovak = 32,
-        Slovenian = 33,
-        Spanish = 34,
-        Swedish = 35,
-        Thai = 36,
-        Turkish = 37,
-        Ukrainian = 38,
-        Vietnamese = 39,
-        Unknown = 40
+        Spanish = 34
     }
 }

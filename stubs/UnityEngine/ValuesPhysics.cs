@@ -7,29 +7,20 @@ namespace UnityEngine
     {
         int mask;
 
-        public int value { get { return mask; } set { mask = value; } }
-
-        public static implicit operator int(LayerMask m) { return m.mask; }
         public static implicit operator LayerMask(int i) { return new LayerMask { mask = i }; }
     }
 
     public enum CollisionFlags
     {
         None = 0,
-        Sides = 1,
-        Above = 2,
         Below = 4,
-        CollidedSides = 1,
-        CollidedAbove = 2,
         CollidedBelow = 4
     }
 
     public enum ForceMode
     {
         Force = 0,
-        Impulse = 1,
-        VelocityChange = 2,
-        Acceleration = 5
+        VelocityChange = 2
     }
 
     [Flags]
@@ -39,12 +30,8 @@ namespace UnityEngine
         FreezePositionX = 2,
         FreezePositionY = 4,
         FreezePositionZ = 8,
-        FreezeRotationX = 16,
-        FreezeRotationY = 32,
-        FreezeRotationZ = 64,
         FreezePosition = 14,
-        FreezeRotation = 112,
-        FreezeAll = 126
+        FreezeRotation = 112
     }
 
     public enum SendMessageOptions
@@ -65,18 +52,11 @@ namespace UnityEngine
 
         public Vector3 origin { get { return o; } set { o = value; } }
         public Vector3 direction { get { return d; } set { d = value.normalized; } }
-
-        public Vector3 GetPoint(float distance) { return o + d * distance; }
     }
 
-    // Filled by Physics.Raycast.
+    // Physics.Raycast leaves it blank: nothing reads the hit.
     public struct RaycastHit
     {
-        public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
-        public float distance { get; set; }
-        public Collider collider { get; set; }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
     }
 
     [AttributeUsage(AttributeTargets.Field)]

@@ -12,7 +12,6 @@ namespace UnityEngine
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         internal static readonly List<Object> pendingDestroy = new List<Object>();
-        internal static readonly List<KeyValuePair<Object, double>> delayedDestroy = new List<KeyValuePair<Object, double>>();
         internal static readonly List<Exception> errors = new List<Exception>();
         internal static int frame;
         internal static bool inFrame;
@@ -248,25 +247,14 @@ namespace UnityEngine
 
         // ---- destruction ----
 
-        internal static void ScheduleDestroy(Object obj, float t)
+        internal static void ScheduleDestroy(Object obj)
         {
-            if (t > 0f)
-                delayedDestroy.Add(new KeyValuePair<Object, double>(obj, Time.now + t));
-            else if (!pendingDestroy.Contains(obj))
+            if (!pendingDestroy.Contains(obj))
                 pendingDestroy.Add(obj);
         }
 
         internal static void ProcessDestroys()
         {
-            for (int i = 0; i < delayedDestroy.Count; i++)
-            {
-                if (Time.Reached(delayedDestroy[i].Value))
-                {
-                    pendingDestroy.Add(delayedDestroy[i].Key);
-                    delayedDestroy.RemoveAt(i);
-                    i--;
-                }
-            }
             while (pendingDestroy.Count > 0)
             {
                 Object[] batch = pendingDestroy.ToArray();
@@ -352,7 +340,6 @@ namespace UnityEngine
             objects.Clear();
             behaviours.Clear();
             pendingDestroy.Clear();
-            delayedDestroy.Clear();
             errors.Clear();
             Scheduler.Clear();
             frame = 0;

@@ -21,7 +21,6 @@ public class iTween : MonoBehaviour
     public enum LoopType
     {
         none,
-        loop,
         pingPong
     }
 
@@ -29,8 +28,6 @@ public class iTween : MonoBehaviour
     public string type;
     // "to" or "add".
     public string method;
-    // The "name" argument.
-    public string _name;
     public bool isRunning;
 
     Hashtable tweenArguments;
@@ -264,10 +261,6 @@ public class iTween : MonoBehaviour
         tweenArguments = args;
         type = (string)args["type"];
         method = (string)args["method"];
-        if (args.Contains("name"))
-        {
-            _name = (string)args["name"];
-        }
         time = args.Contains("time") ? ToFloat(args["time"]) : 1f;
         delay = args.Contains("delay") ? ToFloat(args["delay"]) : 0f;
         delayLeft = delay;
@@ -275,15 +268,7 @@ public class iTween : MonoBehaviour
         isLocal = args.Contains("islocal") && (bool)args["islocal"];
         if (args.Contains("looptype"))
         {
-            object lt = args["looptype"];
-            if (lt is LoopType)
-            {
-                loopType = (LoopType)lt;
-            }
-            else
-            {
-                loopType = (LoopType)Enum.Parse(typeof(LoopType), lt.ToString(), true);
-            }
+            loopType = (LoopType)args["looptype"];
         }
     }
 
@@ -361,15 +346,8 @@ public class iTween : MonoBehaviour
 
     void TweenLoop(float excess)
     {
-        if (loopType == LoopType.loop)
-        {
-            percentage = 0f;
-            Apply();
-        }
-        else
-        {
-            reverse = !reverse;
-        }
+        // pingPong: back the other way.
+        reverse = !reverse;
         runningTime = 0f;
         loop = true;
         if (delay > 0f)

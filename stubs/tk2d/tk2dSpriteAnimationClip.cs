@@ -6,7 +6,6 @@ public class tk2dSpriteAnimationClip
     static readonly Dictionary<string, tk2dSpriteAnimationClip> clipsByName = new Dictionary<string, tk2dSpriteAnimationClip>();
 
     public string name;
-    public float fps = 30f;
 
     public tk2dSpriteAnimationClip(string name)
     {

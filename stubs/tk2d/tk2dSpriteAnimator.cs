@@ -4,9 +4,6 @@ using UnityEngine;
 
 public class tk2dSpriteAnimator : MonoBehaviour
 {
-    // Name of the clip Play() plays (tk2d keeps a library and a default clip id instead).
-    public string defaultClipName = "default";
-
     // Called once when a clip that does not loop has played to its end.
     public Action<tk2dSpriteAnimator, tk2dSpriteAnimationClip> AnimationCompleted;
 
@@ -31,9 +28,10 @@ public class tk2dSpriteAnimator : MonoBehaviour
         set { paused = value; }
     }
 
-    public tk2dSpriteAnimationClip DefaultClip
+    // The clip Play() plays when none played yet (tk2d keeps a library and a default clip id instead).
+    tk2dSpriteAnimationClip DefaultClip
     {
-        get { return tk2dSpriteAnimationClip.ByName(defaultClipName); }
+        get { return tk2dSpriteAnimationClip.ByName("default"); }
     }
 
     public void Play()
@@ -75,7 +73,7 @@ public class tk2dSpriteAnimator : MonoBehaviour
         {
             currentClip = DefaultClip;
         }
-        float fps = currentClip.fps > 0f ? currentClip.fps : 30f;
+        const float fps = 30f;
         int frames = Math.Max(1, (int)Math.Round(currentClip.Length * fps));
         clipTime = (frame % frames) / fps;
     }
