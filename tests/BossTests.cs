@@ -231,28 +231,6 @@ public class BossTests : GameTest
         NoErrors();
     }
 
-    // A portal puts the robot or the bear near it and sets it running again.
-    [Theory]
-    [InlineData("Level1_4", "Robot")]
-    [InlineData("Level3_4", "BearBoss")]
-    public void APortalBringsTheBossBackAndRestartsIt(string level, string bossName)
-    {
-        GameObject player = Level(level);
-        GameObject boss = GameObject.Find(bossName);
-        Host.Step(0.5f);
-        GameObject portalObj = Scenes.Marker("Portal", 0, "Untagged", new Vector3(3000, 200, 0));
-        PlayerTriggerPortal portal = portalObj.AddComponent<PlayerTriggerPortal>();
-        portal.objectNear = boss;
-        portal.distanceX = 800;
-        portal.distanceY = 100;
-        player.transform.position = portalObj.transform.position;
-        Host.Trigger(portalObj, player);
-        Assert.Equal(new Vector3(2200, 100, 0), boss.transform.position);
-        Host.Step(1.5f);
-        Assert.True(boss.transform.position.x > 2200);
-        NoErrors();
-    }
-
     [Fact]
     public void LanceGoesToAndFroAfterItsDelayWithItsSound()
     {

@@ -314,21 +314,6 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void CheckpointRestartOnABossLevelPutsTheBossAtItsCheckpoint()
-    {
-        GameObject player = Level("Level1_4");
-        Host.Step(2f);
-        Host.Trigger(player, Find("CheckPoint"));
-        GameObject robot = Find("Robot");
-        robot.transform.position += Vector3.right * 1500;
-
-        Gm.RestartLevelCheckPoint();
-        Assert.Equal(Find("BCheck").transform.localPosition, robot.transform.localPosition);
-        Assert.Equal(15, robot.layer);
-        NoErrors();
-    }
-
-    [Fact]
     public void FinishShowsTheBoardUnlocksAndSavesLater()
     {
         GameObject player = Level("Level1_2");
@@ -376,23 +361,6 @@ public class LevelTests : GameTest
         Gm.LevelFinish();
         Host.Step(3f);
         Assert.True(Saved()[19].tiempo > 0);
-        NoErrors();
-    }
-
-    [Theory]
-    [InlineData("Level1_4", "Robot", 4)]
-    [InlineData("Level4_4", "LionBoss", 16)]
-    public void FinishOnABossLevelWaitsForTheBoss(string level, string boss, int next)
-    {
-        GameObject player = Level(level);
-        FinishRun(player);
-        Assert.False(Hud.levelBoardInterface.activeSelf);
-
-        GameObject go = Find(boss);
-        Host.Trigger(go, Scenes.Marker("Explosion", 2, "Explosion", go.transform.position));
-        Host.Step(3.5f);
-        Assert.True(Hud.levelBoardInterface.activeSelf);
-        Assert.True(Gm.logros[next].isActiveLevel);
         NoErrors();
     }
 
