@@ -27,8 +27,9 @@ public static class Program
         Host.SystemLanguage = SystemLanguage.English;
         Scenes.Register();
         Application.LoadLevel(1);
-        // The example plays the physics of the levels' ground.
+        // The example plays the levels' physics: the ground and the contacts of each frame.
         Scenes.Player().GetComponent<GroundPhysics>().enabled = true;
+        Scenes.Player().GetComponent<LevelPhysics>().enabled = true;
         ShowScene();
         Wait(1f);
         Report();

@@ -341,6 +341,7 @@ public static class Scenes
         // PlayerController adds, so that a frame's ground contact follows its moves and comes
         // before a jump that its input starts. Off until switched on.
         p.AddComponent<GroundPhysics>().enabled = false;
+        p.AddComponent<LevelPhysics>().enabled = false;
 
         // Last: its Awake adds the input controllers and finds Movement by the name "Player".
         PlayerController pc = p.AddComponent<PlayerController>();
@@ -1162,5 +1163,133 @@ public class GroundPhysics : MonoBehaviour
     {
         Host.Moved -= Moved;
         standing = false;
+    }
+}
+
+/// <summary>
+/// On the player, beside GroundPhysics: the rest of the level's physics, as the engine plays it
+/// each frame. The level's ground holds the other bodies (the bosses' controllers within their
+/// moves, the rigidbodies that fall), and two colliders on active objects, on layers that collide,
+/// that start to overlap meet once: Host.Trigger where one of them is a trigger, else Host.Collide.
+/// Off unless switched on; the example switches it on.
+/// </summary>
+public class LevelPhysics : MonoBehaviour
+{
+    readonly HashSet<Rigidbody> landed = new HashSet<Rigidbody>();
+    HashSet<(GameObject, GameObject)> touching = new HashSet<(GameObject, GameObject)>();
+    bool contact;
+
+    void OnEnable()
+    {
+        Host.Moved += Moved;
+    }
+
+    void OnDisable()
+    {
+        Host.Moved -= Moved;
+        landed.Clear();
+        touching.Clear();
+    }
+
+    void Moved(CharacterController controller)
+    {
+        GameObject ground = GameObject.Find("Ground");
+        if (controller.gameObject != gameObject && !contact && ground != null && !Physics.GetIgnoreLayerCollision(controller.gameObject.layer, ground.layer))
+        {
+            contact = true;
+            Scenes.GroundContact(controller.gameObject);
+            contact = false;
+        }
+    }
+
+    // A falling rigidbody stops on the ground's top and meets it as it lands.
+    void Update()
+    {
+        GameObject ground = GameObject.Find("Ground");
+        if (ground == null)
+        {
+            return;
+        }
+        Bounds top = ground.collider.bounds;
+        foreach (Rigidbody body in FindObjectsOfType<Rigidbody>())
+        {
+            Collider c = body.collider;
+            if (body.isKinematic || c == null || !c.enabled || Physics.GetIgnoreLayerCollision(body.gameObject.layer, ground.layer))
+            {
+                landed.Remove(body);
+                continue;
+            }
+            Bounds b = c.bounds;
+            if (b.max.x < top.min.x || b.min.x > top.max.x || b.min.y > top.max.y + 0.5f || b.max.y < top.max.y || body.velocity.y > 0)
+            {
+                landed.Remove(body);
+                continue;
+            }
+            body.transform.position += Vector3.up * (top.max.y - b.min.y);
+            body.velocity = new Vector3(body.velocity.x, 0, body.velocity.z);
+            if (landed.Add(body))
+            {
+                Host.Collide(body.gameObject, ground);
+            }
+        }
+    }
+
+    // After the frame's moves: the pairs of objects whose colliders began to overlap. At least one
+    // of them is a body (a rigidbody, on it or above it, or a controller); the ground is played above.
+    void LateUpdate()
+    {
+        List<Collider> colliders = new List<Collider>();
+        foreach (Collider c in FindObjectsOfType<Collider>())
+        {
+            if (c.enabled && c.gameObject.name != "Ground")
+            {
+                colliders.Add(c);
+            }
+        }
+        HashSet<(GameObject, GameObject)> now = new HashSet<(GameObject, GameObject)>();
+        for (int i = 0; i < colliders.Count; i++)
+        {
+            for (int j = i + 1; j < colliders.Count; j++)
+            {
+                Collider a = colliders[i], b = colliders[j];
+                if (a.gameObject == b.gameObject || (!Body(a) && !Body(b)) || Physics.GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer) || !a.bounds.Intersects(b.bounds))
+                {
+                    continue;
+                }
+                if (!now.Add((a.gameObject, b.gameObject)) || !now.Add((b.gameObject, a.gameObject)))
+                {
+                    continue;
+                }
+                // Checked again: what an earlier pair delivered may have switched them off.
+                if (!touching.Contains((a.gameObject, b.gameObject)) && a.gameObject.activeInHierarchy && b.gameObject.activeInHierarchy && a.enabled && b.enabled)
+                {
+                    if (a.isTrigger || b.isTrigger)
+                    {
+                        Host.Trigger(a.gameObject, b.gameObject);
+                    }
+                    else
+                    {
+                        Host.Collide(a.gameObject, b.gameObject);
+                    }
+                }
+            }
+        }
+        touching = now;
+    }
+
+    static bool Body(Collider c)
+    {
+        if (c is CharacterController)
+        {
+            return true;
+        }
+        for (Transform t = c.transform; t != null; t = t.parent)
+        {
+            if (t.GetComponent<Rigidbody>() != null)
+            {
+                return true;
+            }
+        }
+        return false;
     }
 }

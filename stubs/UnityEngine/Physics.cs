@@ -123,6 +123,16 @@ namespace UnityEngine
             }
         }
 
+        public Bounds bounds
+        {
+            get
+            {
+                Bounds b = new Bounds();
+                WorldBox(out b.min, out b.max);
+                return b;
+            }
+        }
+
         internal Vector3 ClosestPoint(Vector3 p)
         {
             WorldBox(out Vector3 min, out Vector3 max);

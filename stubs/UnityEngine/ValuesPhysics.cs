@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: physics values (LayerMask, RaycastHit, Ray, flags and modes), message options, inspector attributes.
+// Stand-in for the Unity engine: physics values (LayerMask, Bounds, RaycastHit, Ray, flags and modes), message options, inspector attributes.
 using System;
 
 namespace UnityEngine
@@ -52,6 +52,17 @@ namespace UnityEngine
 
         public Vector3 origin { get { return o; } set { o = value; } }
         public Vector3 direction { get { return d; } set { d = value.normalized; } }
+    }
+
+    // A collider's axis-aligned world box.
+    public struct Bounds
+    {
+        public Vector3 min, max;
+
+        public bool Intersects(Bounds other)
+        {
+            return min.x <= other.max.x && max.x >= other.min.x && min.y <= other.max.y && max.y >= other.min.y && min.z <= other.max.z && max.z >= other.min.z;
+        }
     }
 
     // Physics.Raycast leaves it blank: nothing reads the hit.
