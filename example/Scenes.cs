@@ -801,6 +801,8 @@ public static class Scenes
                 tank.rigibody.isKinematic = true;
                 tank.speed = 500;
                 tank.bossController = go.AddComponent<CharacterController>();
+                tank.bossController.radius = tank.BossCollider.radius = 100;
+                tank.bossController.height = tank.BossCollider.height = 200;
                 tank.wheel1 = Sprite("Wheel1", go.transform, -60, -60).gameObject.AddComponent<PlayerCarWheel>();
                 tank.wheel2 = Sprite("Wheel2", go.transform, 60, -60).gameObject.AddComponent<PlayerCarWheel>();
                 tank.gameCamera = gameCamera;
@@ -808,6 +810,12 @@ public static class Scenes
                 go.AddComponent<BulletManager>().prefabBullet = Resources.Load("BulletBoss") as GameObject;
                 Placeholders(tank);
                 go.SetActive(true);
+                // Its Start makes it ignore the ground's layer 0: it drives on a road of its own,
+                // level with the ground, so it stands there from the start.
+                Land(go);
+                // On its way it fires from a point, and it blows up at its end ahead of the Finish.
+                Marker("ShotPoint", 26, "Boss", new Vector3(1000, LevelStart.y, 0), triggers.transform).AddComponent<TriggerBulletBoss>();
+                Marker("ExplosionPoint", 26, "Explosion", new Vector3(3000, LevelStart.y, 0), triggers.transform);
                 break;
             }
             case "Level3_4":
