@@ -782,6 +782,10 @@ public static class Scenes
                 Rigidbody body = go.AddComponent<Rigidbody>();
                 RobotBoss robot = go.AddComponent<RobotBoss>();
                 WireBoss(robot, body);
+                // The robot's size; a trigger, as its code meets the player (layer 29) in OnTriggerEnter.
+                robot.BossCollider.isTrigger = true;
+                robot.BossCollider.radius = 100;
+                robot.BossCollider.height = 200;
                 robot.speed = 100;
                 robot.jumpSpeed = 600;
                 robot.wheel = Sprite("Wheel", go.transform, 0, -60);
@@ -791,6 +795,8 @@ public static class Scenes
                 robot.bossSound = go.AddComponent<AudioSource>();
                 Placeholders(robot);
                 go.SetActive(true);
+                // The end, short of the level's Finish, where the running player is still ahead.
+                Marker("RobotEnd", 2, "Explosion", new Vector3(LevelStart.x + 3500, LevelStart.y, 0), triggers.transform);
                 break;
             }
             case "Level2_4":
