@@ -819,6 +819,12 @@ public static class Scenes
                 bear.speed = 550;
                 bear.jumpSpeed = 1200;
                 bear.bossController = go.AddComponent<CharacterController>();
+                bear.bossController.height = 200;
+                bear.bossController.radius = 60;
+                // The body that catches the player: a trigger a little wider than the controller.
+                bear.BossCollider.isTrigger = true;
+                bear.BossCollider.height = 200;
+                bear.BossCollider.radius = 80;
                 bear.gameCamera = gameCamera;
                 bear.bossSound = go.AddComponent<AudioSource>();
                 GameObject pathObj = Obj("BearPath", null);
@@ -828,6 +834,11 @@ public static class Scenes
                 go.AddComponent<BulletManager>().prefabBullet = Resources.Load("BulletBoss") as GameObject;
                 Placeholders(bear);
                 go.SetActive(true);
+
+                // It stops to attack just after its start (the player's time to set off), and ends
+                // the fight at its Finish, short of the level's.
+                Marker("Roar", 2, "Damage", new Vector3(LevelStart.x - 400, LevelStart.y, 0), triggers.transform);
+                Marker("End", 2, "Finish", new Vector3(LevelStart.x + 3700, LevelStart.y, 0), triggers.transform);
                 break;
             }
             case "Level4_4":
