@@ -863,7 +863,16 @@ public static class Scenes
                 goliath.triggers = triggers;
                 goliath.bossSound = go.AddComponent<AudioSource>();
                 Placeholders(goliath);
+                // A giant whose feet are at his shadow; his body is a trigger that catches the player.
+                goliath.bossController.radius = goliath.BossCollider.radius = 60;
+                goliath.bossController.height = goliath.BossCollider.height = 200;
+                goliath.BossCollider.isTrigger = true;
                 go.SetActive(true);
+
+                // He stops to attack on the way, and his end stands short of the finish that the
+                // running player reaches first.
+                Marker("Attack", 2, "Boss", new Vector3(LevelStart.x + 1500, LevelStart.y, 0), triggers.transform);
+                Marker("End", 2, "Explosion", new Vector3(LevelStart.x + 3500, LevelStart.y, 0), triggers.transform);
                 break;
             }
         }
