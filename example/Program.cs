@@ -9,7 +9,7 @@ using Object = UnityEngine.Object;
 
 public static class Program
 {
-    const string Help = "commands: wait <seconds>, press <object>, swipe left|right|up|down|tap, tilt <x> <y>, touch <object>, hit <object> [up|down|left|right], land, quit";
+    const string Help = "commands: wait <seconds>, press <object>, swipe left|right|up|down|tap, tilt <x> <y>, touch <object>, hit <object> [up|down|left|right], land, key up|down|left|right|space, quit";
 
     static int sceneShown = -1;
     static int errorsShown;
@@ -137,6 +137,9 @@ public static class Program
                 }
                 break;
             }
+            case "key":
+                Key(rest);
+                break;
             default:
                 Console.WriteLine("unknown command " + words[0] + "; " + Help);
                 break;
@@ -196,6 +199,25 @@ public static class Program
         Touch ended = new Touch(0, start + move, TouchPhase.Ended);
         ended.deltaPosition = move * 0.5f;
         Host.Touch(ended);
+        Frame();
+    }
+
+    // A key pressed for one frame: the arrows and space that KeyboardController reads.
+    static void Key(string name)
+    {
+        KeyCode key;
+        switch (name)
+        {
+            case "up": key = KeyCode.UpArrow; break;
+            case "down": key = KeyCode.DownArrow; break;
+            case "left": key = KeyCode.LeftArrow; break;
+            case "right": key = KeyCode.RightArrow; break;
+            case "space": key = KeyCode.Space; break;
+            default:
+                Console.WriteLine("usage: key up|down|left|right|space");
+                return;
+        }
+        Host.KeyDown(key);
         Frame();
     }
 

@@ -169,6 +169,7 @@ public static class Scenes
         GameObject loading = Obj("LoadingScreen", go.transform, 0, 0, -10);
         gm.loadingScreen = AddCam(loading, 380);
         gm.loadingMessage = Text("LoadingMessage", loading.transform, "");
+        gm.loadingMessage.gameObject.AddComponent<CultureForSprites>().keyString = "Loading";
         Sprite("LoadingAnimation", loading.transform);
         loading.SetActive(false);
 
@@ -300,8 +301,10 @@ public static class Scenes
         body.useGravity = false;
         p.AddComponent<Renderer>();
         tk2dSprite sprite = p.AddComponent<tk2dSprite>();
+        // The ski draws him 20 smaller and the car 30 bigger than this.
+        sprite.scale = new Vector3(100, 100, 1);
         tk2dSpriteAnimator animator = p.AddComponent<tk2dSpriteAnimator>();
-        p.AddComponent<AudioSource>();
+        AudioSource voice = p.AddComponent<AudioSource>();
 
         GameObject effect = Obj("Effect", p.transform, 0, 0, -5);
         effect.AddComponent<Renderer>();
@@ -314,7 +317,9 @@ public static class Scenes
         feet.AddComponent<PlayerFeetCollision>();
 
         p.AddComponent<AnimationManager>();
-        p.AddComponent<SoundsManager>();
+        SoundsManager sounds = p.AddComponent<SoundsManager>();
+        sounds.source = voice;
+        Placeholders(sounds);
         p.AddComponent<PlayerManager>();
         BulletManager bullets = p.AddComponent<BulletManager>();
         bullets.prefabBullet = Resources.Load("Bullet") as GameObject;
@@ -341,6 +346,10 @@ public static class Scenes
         // PlayerController adds, so that a frame's ground contact follows its moves and comes
         // before a jump that its input starts. Off until switched on.
         p.AddComponent<GroundPhysics>().enabled = false;
+
+        // The keys work beside the swipes, as on the scene's player; changeController(Keyboard)
+        // finds this one.
+        KeyboardController.instance = p.AddComponent<KeyboardController>();
 
         // Last: its Awake adds the input controllers and finds Movement by the name "Player".
         PlayerController pc = p.AddComponent<PlayerController>();
@@ -461,6 +470,7 @@ public static class Scenes
         menu.galleryButton = Text("GalleryText", MenuButton("GalleryButton", go, gmObj, "ChangeLevel", "Gallery", 440, -200).transform, "");
         menu.creditsButton = Text("CreditsText", MenuButton("Credits", go, gmObj, "credits", null, 440, -300).transform, "");
         MenuButton("Help", go, gmObj, "ShowHelp", "0", 700, -300);
+        MenuButton("Help1", go, gmObj, "ShowHelp", "1", 700, -200);
 
         // The options panel, to the left, where HomeOptions slides the camera.
         menu.optionsTittle = Text("OptionsTitle", go.transform, "", -1010, 250);
@@ -646,7 +656,11 @@ public static class Scenes
         hints.HelpHint = panel.transform;
         hints.text = Text("HintText", panel.transform, "");
         hints.sprite = Sprite("HintSprite", panel.transform, 0, 100);
+        Button("HintClose", panel.transform, GameManagerObject(), "HintClose", null, 400, 200);
         go.SetActive(true);
+
+        // Lesson 0's armed trigger, off the player's way (the example enters it by `touch Hint0`).
+        Marker("Hint0", 0, "Untagged", new Vector3(LevelStart.x - 3000, LevelStart.y, 0)).AddComponent<HintTrigger>().entrando = true;
     }
 
     /// <summary>

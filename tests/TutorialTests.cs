@@ -160,7 +160,7 @@ public class TutorialTests : GameTest
     public void SecondHelpOpensAtItsOwnFirstPageAndSkipsToTheMenu()
     {
         Boot();
-        GameManager.Instance.ShowHelp("1");
+        Host.Press(GameObject.Find("Help1"));
         Host.Step(1f);
         Assert.Equal(LanguageManager.GetText("Tutorial6"), GameObject.Find("Texto").GetComponent<tk2dTextMesh>().text);
         Assert.Equal(new[] { 6, 11, 6 }, Pages("Back", "Next"));
