@@ -143,6 +143,7 @@ public class GameManager : MonoBehaviour
 
 
         hud = HUD.Instance;
+        hud.setFX(fxState);
 
         //First start
         if(Application.loadedLevel==1)
@@ -453,6 +454,7 @@ public class GameManager : MonoBehaviour
 
     public void HintClose()
     {
+        PlayerController.Instance.stopTutorial();
     }
 
     public void ShowHelp(string help)

@@ -286,6 +286,7 @@ public class PlayerManager : MonoBehaviour
         {
             return;
         }
+        player.davidAnimation.AnimationCompleted = null;
         movement.die();
         // In the car, die only sinks the car: the player is dead all the same.
         player.isDeath = true;

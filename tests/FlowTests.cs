@@ -90,11 +90,7 @@ public class FlowTests : GameTest
             Assert.Equal(IdOf(music ? "butt_on" : "butt_off"), menu.buttonMusic.spriteId);
             Assert.Equal(IdOf(fx ? "butt_on" : "butt_off"), menu.buttonFX.spriteId);
             Assert.Equal(fx ? 1f : 0f, GameObject.Find("Play").GetComponent<AudioSource>().volume);
-            if (run == 0)
-            {
-                // The HUD is told by the toggle only (it reads no option when made).
-                Assert.Equal(fx ? 1f : 0f, HUD.Instance.pauseButton.GetComponent<AudioSource>().volume);
-            }
+            Assert.Equal(fx ? 1f : 0f, HUD.Instance.pauseButton.GetComponent<AudioSource>().volume);
             Assert.Equal(toggle == "Music", PlayerPrefs.HasKey("music"));
             Assert.Equal(toggle == "SFX", PlayerPrefs.HasKey("fx"));
             NoErrors();

@@ -595,4 +595,20 @@ public class PlayerTests : GameTest
         Assert.True(p.transform.position.y <= at.y);
         NoErrors();
     }
+
+    // The run that followed a hit does not take over the death clip when it ends.
+    [Fact]
+    public void DeathAfterAHitKeepsItsClip()
+    {
+        GameObject p = Play();
+        Swipe("right");
+        PlayerManager.Instance.DamageRecive();
+        Host.Step(1.2f);
+        Assert.Equal("run", Clip(p));
+        GameManager.Instance.level.health = 1;
+        PlayerManager.Instance.DamageRecive();
+        Host.Step(1f);
+        Assert.Equal("die2", Clip(p));
+        NoErrors();
+    }
 }

@@ -140,6 +140,22 @@ public class TutorialTests : GameTest
         NoErrors();
     }
 
+    // Lesson 0 has no gesture: its panel's close button ends it.
+    [Fact]
+    public void LessonZeroEndsByItsCloseButton()
+    {
+        GameObject player = Level("Level1_2");
+        Host.Trigger(player, GameObject.Find("Hint0"));
+        Host.Step(2f);
+        Assert.Equal(0f, Time.timeScale);
+
+        Host.Press(GameObject.Find("HintClose"));
+        Assert.Equal(1f, Time.timeScale);
+        Swipe("right");
+        Assert.Equal(SwipeDirection.Right, player.GetComponent<PlayerController>().direction);
+        NoErrors();
+    }
+
     [Fact]
     public void HelpButtonOpensFirstPagePagesWrappingAndSkipsToItsScene()
     {
