@@ -140,6 +140,22 @@ public class TutorialTests : GameTest
         NoErrors();
     }
 
+    // Lesson 0 has no gesture: its panel's close button ends it.
+    [Fact]
+    public void LessonZeroEndsByItsCloseButton()
+    {
+        GameObject player = Level("Level1_2");
+        Host.Trigger(player, GameObject.Find("Hint0"));
+        Host.Step(2f);
+        Assert.Equal(0f, Time.timeScale);
+
+        Host.Press(GameObject.Find("HintClose"));
+        Assert.Equal(1f, Time.timeScale);
+        Swipe("right");
+        Assert.Equal(SwipeDirection.Right, player.GetComponent<PlayerController>().direction);
+        NoErrors();
+    }
+
     [Fact]
     public void HelpButtonOpensFirstPagePagesWrappingAndSkipsToItsScene()
     {
@@ -160,7 +176,7 @@ public class TutorialTests : GameTest
     public void SecondHelpOpensAtItsOwnFirstPageAndSkipsToTheMenu()
     {
         Boot();
-        GameManager.Instance.ShowHelp("1");
+        Host.Press(GameObject.Find("Help1"));
         Host.Step(1f);
         Assert.Equal(LanguageManager.GetText("Tutorial6"), GameObject.Find("Texto").GetComponent<tk2dTextMesh>().text);
         Assert.Equal(new[] { 6, 11, 6 }, Pages("Back", "Next"));
