@@ -839,10 +839,20 @@ public static class Scenes
                 lion.speed = 550;
                 lion.jumpSpeed = 1200;
                 lion.bossController = go.AddComponent<CharacterController>();
+                // A lion's body: the controller stands on the ground, the trigger catches the player.
+                lion.bossController.radius = 60;
+                lion.bossController.height = 120;
+                lion.BossCollider.isTrigger = true;
+                lion.BossCollider.direction = 0;
+                lion.BossCollider.radius = 60;
+                lion.BossCollider.height = 200;
                 lion.triggers = triggers;
                 lion.bossSound = go.AddComponent<AudioSource>();
                 Placeholders(lion);
                 go.SetActive(true);
+                // On the way it stops to roar; it ends under the statue, short of the level's Finish.
+                Marker("Roar", 2, "Pause", new Vector3(LevelStart.x + 1500, at.y, 0), triggers.transform);
+                Marker("End", 2, "Explosion", new Vector3(LevelStart.x + 3800, at.y, 0), triggers.transform);
 
                 // The sand that rises behind, its restart place, and the statue the fight ends with.
                 Obj("SandBoss_P", null, LevelStart.x, LevelStart.y - 1500);
