@@ -1,6 +1,7 @@
 // The game's scenes as the build list holds them: each builder makes the objects of its scene with
 // the game's own components and the inspector values that the code needs.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
@@ -636,6 +637,55 @@ public static class Scenes
         GameObject player = Player();
         player.GetComponent<PlayerController>().spawnPoint = start;
         player.transform.position = start;
+
+        // The player's shots (layer 19) start inside him (29): they pass through him, as TankBoss
+        // also sets.
+        Physics.IgnoreLayerCollision(19, 29);
+        if (name == "Level1_1")
+        {
+            Lesson(4, new Vector3(start.x + 300, start.y, 0));
+        }
+        else if (name == "Level1_2")
+        {
+            EnemiesAhead(start);
+        }
+    }
+
+    // A lesson (an armed HintTrigger) on a trigger box across the way.
+    static void Lesson(int lesson, Vector3 position)
+    {
+        GameObject go = Obj("Hint" + lesson, null, position.x, position.y);
+        BoxCollider box = go.AddComponent<BoxCollider>();
+        box.isTrigger = true;
+        box.size = new Vector3(50, 500, 100);
+        HintTrigger hint = go.AddComponent<HintTrigger>();
+        hint.entrando = true;
+        hint.helpNumber = lesson;
+    }
+
+    // Two walkers on the ground ahead and a crow above them, brought in on the level's first
+    // frame, once their Start has parked them.
+    static void EnemiesAhead(Vector3 start)
+    {
+        Vector3[] at =
+        {
+            new Vector3(start.x + 600, start.y, 0),
+            new Vector3(start.x + 1400, start.y, 0),
+            new Vector3(start.x + 1000, start.y + 100, 0),
+        };
+        Enemy("Chunk", Enemies.Chunk, at[0]);
+        Enemy("Sloth", Enemies.Sloth, at[1]);
+        Enemy("Crow", Enemies.Crow, at[2]);
+        EnemyManager.Instance.StartCoroutine(BringIn(at));
+    }
+
+    static IEnumerator BringIn(Vector3[] at)
+    {
+        yield return null;
+        for (int i = 0; i < at.Length; i++)
+        {
+            EnemyManager.Instance.setEnemyPosition(at[i], i);
+        }
     }
 
     // The lesson panel (HintsManager) that waits below the screen.
@@ -733,9 +783,12 @@ public static class Scenes
         GameObject go = Inactive(name, null);
         go.transform.position = position;
         go.layer = kind == Enemies.Crow ? 27 : 20;
+        // A walker as tall as the player, a crow half that.
         CapsuleCollider body = go.AddComponent<CapsuleCollider>();
+        body.radius = kind == Enemies.Crow ? 30 : 40;
+        body.height = kind == Enemies.Crow ? 60 : 120;
         Rigidbody rigid = go.AddComponent<Rigidbody>();
-        // The host has no ground under a body: walkers keep their height, the crow flies.
+        // Walkers are set on the ground and keep their height; the crow flies.
         rigid.useGravity = false;
         go.AddComponent<Renderer>();
         tk2dSprite sprite = go.AddComponent<tk2dSprite>();
