@@ -15,6 +15,7 @@ public static class Program
     static int errorsShown;
     static int moviesShown;
     static string playerShown;
+    static int heartsShown;
     static readonly Dictionary<tk2dTextMesh, string> textsShown = new Dictionary<tk2dTextMesh, string>();
     // The player stands on the level's ground.
     static bool onGround;
@@ -338,6 +339,21 @@ public static class Program
             Console.WriteLine(state);
         }
         playerShown = state;
+
+        // The hearts that the HUD shows in a level.
+        int hearts = 0;
+        if (HUD.instance && Scenes.IsLevel(Application.loadedLevel))
+        {
+            foreach (Transform heart in HUD.instance.heart)
+            {
+                hearts += heart.renderer.enabled ? 1 : 0;
+            }
+            if (hearts != heartsShown)
+            {
+                Console.WriteLine("hearts: " + hearts);
+            }
+        }
+        heartsShown = hearts;
     }
 
     // The Movement behaviours that are on.

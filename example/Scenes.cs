@@ -76,6 +76,9 @@ public static class Scenes
         Host.LoopedClips.UnionWith(LoopedClips);
         // The ledge grab is short: PlayerClimb starts the climb over when it has not ended in 0.2 s.
         Host.ClipLengths["climb"] = 0.15f;
+        // The project's layer matrix: the player's shots (layer 19) start inside him (29) and pass
+        // through him, as TankBoss also sets.
+        Physics.IgnoreLayerCollision(19, 29);
 
         // PlayerDriving loads the car by path. The bullets are prefabs that the inspector names;
         // registered too, they are assets kept across loads whose clones come out active.
@@ -315,6 +318,8 @@ public static class Scenes
         GameObject feet = Obj("Feet", p.transform, 0, -50);
         feet.layer = 29;
         CapsuleCollider feetCollider = feet.AddComponent<CapsuleCollider>();
+        // The feet meet what they step into as a trigger (the sloth and the crow hurt him there).
+        feetCollider.isTrigger = true;
         feet.AddComponent<PlayerFeetCollision>();
 
         p.AddComponent<AnimationManager>();
@@ -648,11 +653,10 @@ public static class Scenes
         player.GetComponent<PlayerController>().spawnPoint = start;
         player.transform.position = start;
 
-        // The player's shots (layer 19) start inside him (29): they pass through him, as TankBoss
-        // also sets.
-        Physics.IgnoreLayerCollision(19, 29);
+        // The first level's lessons: the first help where the player starts, then the jump.
         if (name == "Level1_1")
         {
+            Lesson(0, start);
             Lesson(4, new Vector3(start.x + 300, start.y, 0));
         }
         else if (name == "Level1_2")
@@ -664,11 +668,7 @@ public static class Scenes
     // A lesson (an armed HintTrigger) on a trigger box across the way.
     static void Lesson(int lesson, Vector3 position)
     {
-        GameObject go = Obj("Hint" + lesson, null, position.x, position.y);
-        BoxCollider box = go.AddComponent<BoxCollider>();
-        box.isTrigger = true;
-        box.size = new Vector3(50, 500, 100);
-        HintTrigger hint = go.AddComponent<HintTrigger>();
+        HintTrigger hint = Marker("Hint" + lesson, 0, "Untagged", position).AddComponent<HintTrigger>();
         hint.entrando = true;
         hint.helpNumber = lesson;
     }
@@ -709,9 +709,6 @@ public static class Scenes
         hints.sprite = Sprite("HintSprite", panel.transform, 0, 100);
         Button("HintClose", panel.transform, GameManagerObject(), "HintClose", null, 400, 200);
         go.SetActive(true);
-
-        // Lesson 0's armed trigger, off the player's way (the example enters it by `touch Hint0`).
-        Marker("Hint0", 0, "Untagged", new Vector3(LevelStart.x - 3000, LevelStart.y, 0)).AddComponent<HintTrigger>().entrando = true;
     }
 
     /// <summary>

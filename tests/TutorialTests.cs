@@ -145,7 +145,7 @@ public class TutorialTests : GameTest
     public void LessonZeroEndsByItsCloseButton()
     {
         GameObject player = Level("Level1_2");
-        Host.Trigger(player, GameObject.Find("Hint0"));
+        Host.Trigger(player, Hint(0).gameObject);
         Host.Step(2f);
         Assert.Equal(0f, Time.timeScale);
 
