@@ -884,8 +884,8 @@ public static class Scenes
                 // level with the ground, so it stands there from the start.
                 Land(go);
                 // On its way it fires from a point, and it blows up at its end ahead of the Finish.
-                Marker("ShotPoint", 26, "Boss", new Vector3(1000, LevelStart.y, 0), triggers.transform).AddComponent<TriggerBulletBoss>();
-                Marker("ExplosionPoint", 26, "Explosion", new Vector3(3000, LevelStart.y, 0), triggers.transform);
+                Marker("ShotPoint", 26, "Boss", new Vector3(LevelStart.x + 1000, LevelStart.y, 0), triggers.transform).AddComponent<TriggerBulletBoss>();
+                Marker("ExplosionPoint", 26, "Explosion", new Vector3(LevelStart.x + 3000, LevelStart.y, 0), triggers.transform);
                 break;
             }
             case "Level3_4":
@@ -940,8 +940,8 @@ public static class Scenes
                 Placeholders(lion);
                 go.SetActive(true);
                 // On the way it stops to roar; it ends under the statue, short of the level's Finish.
-                Marker("Roar", 2, "Pause", new Vector3(LevelStart.x + 1500, at.y, 0), triggers.transform);
-                Marker("End", 2, "Explosion", new Vector3(LevelStart.x + 3800, at.y, 0), triggers.transform);
+                Marker("Roar", 2, "Pause", new Vector3(LevelStart.x + 1500, LevelStart.y, 0), triggers.transform);
+                Marker("End", 2, "Explosion", new Vector3(LevelStart.x + 3800, LevelStart.y, 0), triggers.transform);
 
                 // The sand that rises behind, its restart place, and the statue the fight ends with.
                 Obj("SandBoss_P", null, LevelStart.x, LevelStart.y - 1500);
