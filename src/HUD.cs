@@ -199,10 +199,8 @@ public class HUD : MonoBehaviour
 						}
 					}
 					if(isZoomingZoom && cameraZoom){
-						cameraZoom.orthographicSize=cameraZoom.orthographicSize+zoomFactor;
-						// The main zoom moves in fixed steps, so it stops only when it lands
-						// within 0.1 of zoomTo. Step sizes that do not divide the distance can
-						// pass the target.
+						// The main zoom moves in fixed steps; the last one ends on zoomTo.
+						cameraZoom.orthographicSize=Mathf.MoveTowards(cameraZoom.orthographicSize,zoomTo,Mathf.Abs(zoomFactor));
 						if(Mathf.Abs(cameraZoom.orthographicSize-zoomTo)<0.1f){
 							isZoomingZoom=false;
 						}

@@ -48,9 +48,11 @@ public class HintsManager : MonoBehaviour
 
     /// <summary>
     /// imageNumber is not used; text and sprite are both chosen by the "Tutorial" + helpCode key.
+    /// A bare manager (no lesson panel in the scene) shows nothing and leaves the play going.
     /// </summary>
     public void Show(int helpCode, int imageNumber)
     {
+        if (HelpHint == null) return;
         currentHint = helpCode;
         HUD.instance.ActivateHud(false);
         // Freezing time pauses play, so the slide-in must ignore the time scale to animate at all.

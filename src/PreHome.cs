@@ -80,7 +80,7 @@ public class PreHome : MonoBehaviour {
         
         // Half the width mismatch shifts the background to centre it, e.g. 1440 on a 1280 screen
         // gives 160, inset x -80.
-        float difScreen = Mathf.Abs(Screen.width - (orgWidth * widthRatio));
+        float difScreen = (orgWidth * widthRatio) - Screen.width;
         Rect bgPosition = new Rect(-difScreen / 2, 0, orgWidth * widthRatio, Screen.height);
 
         background.AddComponent(typeof(GUITexture));

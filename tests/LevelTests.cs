@@ -70,6 +70,21 @@ public class LevelTests : GameTest
     }
 
     [Fact]
+    public void CameraZoomsBackAtStartAndStopsOnTheZoomTarget()
+    {
+        Level("Level1_2");
+        Camera cam = Find("CamaraJuego").GetComponent<Camera>();
+        Host.Step(3f);
+        Assert.InRange(cam.orthographicSize, 379f, 381f);
+
+        // Steps of 8 that pass the target end on it.
+        Hud.setZoomCamera(8, 1, 1.5f, 600);
+        Host.Step(3f);
+        Assert.Equal(570f, cam.orthographicSize);
+        NoErrors();
+    }
+
+    [Fact]
     public void CoinsCollectedInEarlierRunsAreRemovedAndCounted()
     {
         Boot();

@@ -142,6 +142,19 @@ public class TutorialTests : GameTest
 
     // Lesson 0 has no gesture: its panel's close button ends it.
     [Fact]
+    public void ALessonInALevelWithoutItsPanelLeavesThePlayGoing()
+    {
+        GameObject player = Level("Level1_2");
+        Object.Destroy(GameObject.Find("TutorialHint"));
+        Host.Frame();
+        Host.Trigger(player, Hint(3).gameObject);
+        Host.Frame();
+        Assert.Equal(1f, Time.timeScale);
+        Assert.True(HUD.instance.hud.gameObject.activeSelf);
+        NoErrors();
+    }
+
+    [Fact]
     public void LessonZeroEndsByItsCloseButton()
     {
         GameObject player = Level("Level1_2");
