@@ -88,10 +88,11 @@ public class BearBoss : BossController {
     void Start()
     {
 
-        // Re-enables boss (15) collisions with layers 0 and 20, which fly() turns off; ignore
+        // Re-enables boss (15) collisions with layers 0, 20 and 23, which fly() turns off; ignore
         // flags are global and outlive the scene.
         Physics.IgnoreLayerCollision(15, 0, false);
         Physics.IgnoreLayerCollision(15, 20, false);
+        Physics.IgnoreLayerCollision(15, 23, false);
 		bulletManager = GetComponent<BulletManager>();
 
         attackAnimation = "attack";

@@ -74,7 +74,7 @@ public class ChunkEnemy : Enemy
 					break;
 				case EnemyState.Alert:
 					//Checks for a Trigger (usually the player is the trigger) to activate the Enemy Attack state.
-					if (Physics.Raycast (enemy.feetCollider.transform.position, direction, 100f) && !hit) {
+					if (Physics.Raycast (enemy.feetCollider.transform.position, direction, 100f, rayLayer) && !hit) {
 						attack ();
 					}
 					// Losing sight of the player in the player layer cancels the alert and returns
@@ -258,7 +258,7 @@ public class ChunkEnemy : Enemy
 		Invoke ("restartEnemy", enemy.deathTime);
 		detected = true;
 
-		if(enemy.enemySounds && enemy.enemyVoice && enemy.soundVoiceDie && enemy.soundVoiceDie)
+		if(enemy.enemySounds && enemy.enemyVoice && enemy.soundHit && enemy.soundVoiceDie)
 		{
 		enemy.enemySounds.clip = enemy.soundHit;
 		enemy.enemyVoice.clip = enemy.soundVoiceDie;

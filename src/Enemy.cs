@@ -74,9 +74,7 @@ public abstract class Enemy : MonoBehaviour
 	/// </summary>
 	public void resetTimer()
 	{
-		// This adds deltaTime, not Time.time, so the result is a small value that comparisons
-		// against Time.time already treat as expired.
-		enemy.elapsedTime = tempTime + Time.deltaTime;
+		enemy.elapsedTime = tempTime + Time.time;
 	}
 
 	/// <summary>

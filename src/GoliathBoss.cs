@@ -33,6 +33,7 @@ public class GoliathBoss : BossController {
     public AudioSource bossSound;
     private int lastClip;
     private int currentClip;
+    private int runLoop;
     private bool setPlayer =false;
     private bool setPlayer2 = false;
     private float gravity = 1500f;
@@ -217,6 +218,7 @@ public class GoliathBoss : BossController {
     }
 	void attackDelegate(tk2dSpriteAnimator sprite, tk2dSpriteAnimationClip clipI)
 	{
+		bossAnimation.AnimationCompleted = null;
 		goliathState = GoliathState.goliathRun;
         bossAnimation.Play(runAnimation);
         isAttacking = false;
@@ -267,7 +269,7 @@ public class GoliathBoss : BossController {
             yield break;
         }
         // Only one run-sound loop runs at a time; it stops when another state changes
-        // goliathStateAudio.
+        // goliathStateAudio or a newer loop starts.
         if (goliathStateAudio == GoliathState.goliathRun)
         {
             yield return 0;
@@ -275,7 +277,8 @@ public class GoliathBoss : BossController {
         else
         {
             goliathStateAudio = GoliathState.goliathRun;
-            while (goliathStateAudio == GoliathState.goliathRun)
+            int loop = ++runLoop;
+            while (goliathStateAudio == GoliathState.goliathRun && loop == runLoop)
             {
                 do
                 {

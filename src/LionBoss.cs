@@ -342,11 +342,10 @@ public class LionBoss : BossController {
 	{
 		bossSound.loop = false;
 		
-		// Yielding here does not stop the coroutine, so an empty array still reaches the
-		// Random.Range call with a length of zero.
+		// With no run clips the coroutine ends at once.
 		if(lionRunSound.Length <= 0)
 		{
-			yield return 0;
+			yield break;
 		}
 		
 		// A run loop is already playing, so a second coroutine is not started; the loop below ends
@@ -364,11 +363,10 @@ public class LionBoss : BossController {
 					
 			do
 			{
-			// Rerolls until the clip differs from the last one, so a single-clip array never
-			// leaves this loop.
+			// Rerolls until the clip differs from the last one, unless there is just one.
 			currentClip = UnityEngine.Random.Range(0, lionRunSound.Length);
 					
-			}while(currentClip == lastClip);
+			}while(currentClip == lastClip && lionRunSound.Length > 1);
 			
 			bossSound.clip = lionRunSound[currentClip];
 			bossSound.Play();
@@ -386,12 +384,17 @@ public class LionBoss : BossController {
 		
 		lionStateAudio = LionState.lionWait;
 		
+		if(lionAttackpSound.Length <= 0)
+		{
+			return;
+		}
+		
 			do
 			{
-			// Same reroll rule as the run sounds: with one attack clip this loop never ends.
+			// Same reroll rule as the run sounds.
 			currentClipAttack = UnityEngine.Random.Range(0, lionAttackpSound.Length);
 		
-			}while(currentClipAttack == lastClipAttack);
+			}while(currentClipAttack == lastClipAttack && lionAttackpSound.Length > 1);
 		
 			bossSound.clip = lionAttackpSound[currentClipAttack];
 			bossSound.Play();	

@@ -660,8 +660,7 @@ public class RobotBoss: BossController {
 		{
 			Physics.IgnoreLayerCollision(15,29,true);
 			Physics.IgnoreLayerCollision(15,31,true);
-			// Hiding shrinks both axes by 0.15 and moves the robot to z 9; unhiding restores only
-			// x, so y shrinks by 0.15 each full cycle.
+			// Hiding shrinks both axes by 0.15 and moves the robot to z 9; unhiding restores both.
 			bossSprite.scale = new Vector3(bossSprite.scale.x - 0.15f,bossSprite.scale.y - 0.15f,0);
 			transform.position = new Vector3(transform.position.x,transform.position.y,9);
 			// Each hide adds 300 to the speed; unhiding returns to the speed recorded in Start.
@@ -670,8 +669,8 @@ public class RobotBoss: BossController {
 		else
 		{
 			Physics.IgnoreLayerCollision(15,29,false);
-			Physics.IgnoreLayerCollision(15,31,true);
-			bossSprite.scale = new Vector3(bossSprite.scale.x + 0.15f,bossSprite.scale.y,0);
+			Physics.IgnoreLayerCollision(15,31,false);
+			bossSprite.scale = new Vector3(bossSprite.scale.x + 0.15f,bossSprite.scale.y + 0.15f,0);
 			transform.position = new Vector3(transform.position.x,transform.position.y,0);
 			speed = tempSpeed2;
 		}

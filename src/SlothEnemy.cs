@@ -218,7 +218,7 @@ public class SlothEnemy : Enemy
 	/// </summary>
 	public override void death()
 	{
-		if(enemy.enemySounds && enemy.enemyVoice && enemy.soundVoiceDie && enemy.soundVoiceDie)
+		if(enemy.enemySounds && enemy.enemyVoice && enemy.soundHit && enemy.soundVoiceDie)
 		{
 		enemy.enemySounds.clip = enemy.soundHit;
 		enemy.enemyVoice.clip = enemy.soundVoiceDie;
@@ -226,7 +226,7 @@ public class SlothEnemy : Enemy
 		enemy.enemyVoice.Play();
 		}	
 		CancelInvoke ();
-		enemy.enemySounds.Play ();
+		if (enemy.enemySounds) enemy.enemySounds.Play ();
 		enemy.enemyAnimation.Play(deathAnimation);
 		enemyState = EnemyState.Dead;
 		hit = true;

@@ -19,12 +19,16 @@ public class BossTests : GameTest
         Host.Trigger(robot, speed);
         Assert.Equal(80f, boss.speed);
         Assert.False(speed.GetComponent<BoxCollider>().enabled);
+        Vector3 scale = boss.bossSprite.scale;
         Host.Trigger(robot, Scenes.Marker("Hide", 0, "Damage", robot.transform.position));
         Assert.Equal(9f, robot.transform.position.z);
         Assert.True(Physics.GetIgnoreLayerCollision(15, 29));
         Host.Trigger(robot, Scenes.Marker("Show", 0, "DamageAir", robot.transform.position));
         Assert.Equal(0f, robot.transform.position.z);
         Assert.Equal(100f, boss.speed);
+        Assert.Equal(scale.x, boss.bossSprite.scale.x);
+        Assert.Equal(scale.y, boss.bossSprite.scale.y);
+        Assert.False(Physics.GetIgnoreLayerCollision(15, 31));
 
         Host.Trigger(robot, player);
         Host.Step(0.1f);
@@ -112,6 +116,13 @@ public class BossTests : GameTest
         player.transform.position = at + Vector3.right * 1600;
         Host.Step(0.5f);
         Assert.True(bearObj.transform.position.x > at.x);
+
+        // A retry that reloads the level: the new bear meets layer 23 again.
+        Assert.True(Physics.GetIgnoreLayerCollision(15, 23));
+        GameManager.Instance.RestartLevel();
+        Host.Step(3f);
+        Assert.NotSame(bear, GameObject.Find("BearBoss").GetComponent<BearBoss>());
+        Assert.False(Physics.GetIgnoreLayerCollision(15, 23));
         NoErrors();
     }
 
@@ -147,6 +158,47 @@ public class BossTests : GameTest
         Host.Trigger(lionObj, Scenes.Marker("End", 2, "Explosion", lionObj.transform.position));
         Host.Step(1.1f);
         Assert.Equal(statueY - 250, statue.transform.position.y, 0);
+        NoErrors();
+    }
+
+    // A single clip or none in a sound list: the lion still roars at a pause and runs on.
+    [Theory]
+    [InlineData(0, 1)]
+    [InlineData(1, 0)]
+    public void LionPausesAndRunsOnWithOneOrNoClip(int runClips, int attackClips)
+    {
+        Level("Level4_4");
+        GameObject lionObj = GameObject.Find("LionBoss");
+        LionBoss lion = lionObj.GetComponent<LionBoss>();
+        AudioClip run = new AudioClip(), roar = new AudioClip();
+        lion.lionRunSound = runClips == 0 ? new AudioClip[0] : new[] { run };
+        lion.lionAttackpSound = attackClips == 0 ? new AudioClip[0] : new[] { roar };
+        Host.Step(1.5f);
+        Host.Trigger(lionObj, Scenes.Marker("Pause", 2, "Pause", lionObj.transform.position));
+        Assert.Equal(attackClips == 0 ? null : roar, lion.bossSound.clip);
+        Host.Step(1.2f);
+        float x = lionObj.transform.position.x;
+        Host.Step(0.2f);
+        Assert.True(lionObj.transform.position.x > x);
+        Assert.Equal(runClips == 0 ? roar : run, lion.bossSound.clip);
+        NoErrors();
+    }
+
+    [Fact]
+    public void GoliathAttacksOnceWhenHeCatchesThePlayerAfterAnAttackMarker()
+    {
+        GameObject player = Level("Level5_4");
+        GameObject goliathObj = GameObject.Find("GoliathBoss");
+        tk2dSpriteAnimator animator = goliathObj.GetComponent<tk2dSpriteAnimator>();
+        Host.Step(1.5f);
+        Host.Trigger(goliathObj, Scenes.Marker("Attack", 2, "Boss", goliathObj.transform.position));
+        Host.Step(0.6f);
+        Assert.Equal("run", animator.CurrentClip.name);
+
+        Host.Trigger(goliathObj, player);
+        Host.Step(1f);
+        Assert.Equal("attack2", animator.CurrentClip.name);
+        Assert.False(animator.Playing);
         NoErrors();
     }
 

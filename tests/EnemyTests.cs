@@ -228,6 +228,19 @@ public class EnemyTests : GameTest
         NoErrors();
     }
 
+    [Fact]
+    public void SlothWithoutASoundSourceDiesAtAnEnemyWallAndComesBack()
+    {
+        EnemyController sloth = Spawn(Enemies.Sloth, new Vector3(-1000, 60, 0));
+        sloth.enemySounds = null;
+        Host.Collide(sloth.gameObject, Wall(19, new Vector3(-1050, 60, 0)));
+        Assert.Equal(EnemyState.Dead, sloth.newEnemy.enemyState);
+        Assert.Equal(1, sloth.gameObject.layer);
+        Host.Step(3.1f);
+        Assert.Equal(EnemyState.Normal, sloth.newEnemy.enemyState);
+        NoErrors();
+    }
+
     [Theory]
     [InlineData("left", true)]
     [InlineData("right", false)]
