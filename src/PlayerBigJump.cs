@@ -50,7 +50,7 @@ public class PlayerBigJump : IMovementBehavior<PlayerBigJump> {
     /// </summary>
     public override void longFall() {
 		CancelInvoke();
-		player.transform.eulerAngles = new Vector3(0, 0, player.transform.localRotation.z);
+		player.transform.eulerAngles = new Vector3(0, 0, player.transform.eulerAngles.z);
 		player.davidController.enabled = false;
 		player.davidAnimation.Play(animationManager.climbAnimation);
 		player.davidAnimation.Paused = true;

@@ -51,9 +51,7 @@ public class PlayerBrokenWall : MonoBehaviour {
 				ruins.color = new Color (ruins.color.r, ruins.color.g, ruins.color.b, 1);
 			}
 		}
-		// This branch runs on any collider entering, so a trigger wall breaks on whatever touches
-		// it.
-		if(detectPlayer){
+		if(other.gameObject.layer == 29 && detectPlayer){
 			ParticlesManager.Instance.setAnimation (ParticleNumber,transform.position);
 			box.enabled = false;
 			if(wall){
@@ -105,7 +103,8 @@ public class PlayerBrokenWall : MonoBehaviour {
 		gameObject.layer = defaultLayer;
 		if(wall){
 			wall.color = new Color (wall.color.r, wall.color.g, wall.color.b, 1);
-		} else if(wallOptional){
+		}
+		if(wallOptional){
 			wallOptional.renderer.enabled = true;
 		}
 		if(wall2){

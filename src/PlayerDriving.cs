@@ -252,8 +252,9 @@ public class PlayerDriving : IMovementBehavior<PlayerDriving> {
         vectorDirection.x = playerVectorDirection(direction).x * velocity;
         changePlayerDirection(player.direction);
         isJumping = false;
+        inAir = false;
 
-        if (sounds.jumpCar)
+        if (sounds.fallCar)
             soundsManager.carSound(sounds.fallCar, false);
         
         // Plays the second landing sound 1.5 s later; idle cancels it with CancelInvoke.
@@ -262,7 +263,7 @@ public class PlayerDriving : IMovementBehavior<PlayerDriving> {
 
     void groundDelegate()
     {
-        if (sounds.runCar)
+        if (sounds.fallCar)
             soundsManager.carSound(sounds.fallCar, false);
     }
 

@@ -92,8 +92,8 @@ public class PlayerJumping : IMovementBehavior<PlayerJumping> {
                         // Ledge grabs are ignored when landing on top; only side or upward contact
                         // grabs.
                         if (hit.moveDirection != Vector3.down) {
-                            // Cast to int so facing compares exactly against 0 or 180 degrees.
-                            int currentPlayerAngle = (int) player.transform.eulerAngles.y;
+                            // Rounded, 360 as 0, so facing compares exactly against 0 or 180 degrees.
+                            int currentPlayerAngle = Mathf.RoundToInt(player.transform.eulerAngles.y) % 360;
                             setEffectPosition(0);
 
                             if (hit.gameObject.tag == "Plataform") {

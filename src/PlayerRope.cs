@@ -63,6 +63,7 @@ public class PlayerRope : IMovementBehavior<PlayerRope> {
 
     public override void jump () {
         Physics.IgnoreLayerCollision (29, 11, true);
+        CancelInvoke("prepareRope");
         player.davidAnimation.Paused = false;
         isSliding = false;
         enabled = false;

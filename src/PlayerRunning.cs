@@ -321,7 +321,7 @@ public class PlayerRunning : IMovementBehavior<PlayerRunning>
 
         // A jump keeps the controller's current horizontal speed when that is faster than the run
         // speed, scaled by airControl.
-        if (player.davidController.velocity.x > player.speed)
+        if (Mathf.Abs(player.davidController.velocity.x) > player.speed)
             vectorDirection.x = player.davidController.velocity.x * player.airControl;
         else
             vectorDirection.x = playerVectorDirection().x * player.speed * player.airControl;
@@ -441,6 +441,7 @@ public class PlayerRunning : IMovementBehavior<PlayerRunning>
         if (player.gameObject.transform.parent != null)
         {
             this.transform.parent = null;
+            applyGravity = true;
         }
 
         if (player.davidController.isGrounded)
@@ -487,6 +488,7 @@ public class PlayerRunning : IMovementBehavior<PlayerRunning>
         if (player.gameObject.transform.parent != null)
         {
             this.transform.parent = null;
+            applyGravity = true;
         }
         soundsManager.idle();
     }

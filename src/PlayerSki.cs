@@ -84,6 +84,7 @@ public class PlayerSki : IMovementBehavior<PlayerSki>
     public override void jump()
     {
         moving = false;
+        CancelInvoke("rail");
         resetDirection();
         Physics.IgnoreLayerCollision(16, 29, false);
         Physics.IgnoreLayerCollision(2, 29, true);
@@ -143,6 +144,7 @@ public class PlayerSki : IMovementBehavior<PlayerSki>
 
     public override void changeDirection()
     {
+        CancelInvoke("rail");
         Physics.IgnoreLayerCollision(2, 29, true);
         Physics.IgnoreLayerCollision(2, 2, true);
         Physics.IgnoreLayerCollision(16, 29, false);

@@ -88,7 +88,7 @@ public class PlayerTriggerPushObjects : MonoBehaviour {
 				Touch touch = Input.touches[0];
 				Ray ray = gameCamera.ScreenPointToRay(touch.position);
 
-				if(Physics.Raycast(ray, out hit, Mathf.Abs(layerPush))){
+				if(Physics.Raycast(ray, out hit, Mathf.Infinity, layerPush)){
 					touchObject(1f);
 
 					switch (touch.phase){

@@ -69,11 +69,13 @@ public class BossTests : GameTest
         Host.Step(0.4f);
         Host.Collide(wall.gameObject, shot.gameObject);
         Assert.False(wall.GetComponent<BoxCollider>().enabled);
+        Assert.False(wall.wallOptional.renderer.enabled);
         Assert.Equal(new Vector3(-6000, -6000, 0), shot.transform.position);
 
         tank.GetComponent<TankBoss>().restartObjects();
         Assert.True(wall.GetComponent<BoxCollider>().enabled);
         Assert.Equal(1f, wall.wall.color.a);
+        Assert.True(wall.wallOptional.renderer.enabled);
         Assert.True(point.GetComponent<BoxCollider>().enabled);
         NoErrors();
     }

@@ -241,6 +241,31 @@ public class PlayerTests : GameTest
         NoErrors();
     }
 
+    // A run or a stop that takes him off a platform gives him full gravity back; riding it, a third.
+    [Theory]
+    [InlineData("left")]
+    [InlineData("tap")]
+    public void RunOrStopOffAPlatformFallsAtFullGravity(string swipe)
+    {
+        GameObject p = Play();
+        Swipe("right");
+        Host.Step(1f);
+        p.GetComponent<GroundPhysics>().enabled = false;
+        GameObject platform = Block(0, p.transform.position + new Vector3(0, -80, 0), new Vector3(400, 40, 100), "Plataform2");
+        platform.AddComponent<PlayerTriggerFallPlataform>().plataform = platform;
+        Host.ControllerHit(p, platform, Vector3.up);
+        Assert.Same(platform.transform, p.transform.parent);
+        Swipe(swipe);
+        Host.Step(0.6f);
+        Assert.Null(p.transform.parent);
+        Host.Ground(p, false);
+        Host.Frame();
+        float vy = Pc(p).davidController.velocity.y;
+        Host.Frame();
+        Assert.Equal(-2200 * Time.deltaTime, Pc(p).davidController.velocity.y - vy, 0);
+        NoErrors();
+    }
+
     // ---- 4. jump and land ----
 
     [Fact]
@@ -347,10 +372,14 @@ public class PlayerTests : GameTest
 
     // ---- 7. ledge ----
 
-    [Fact]
-    public void ClimbsALedgeInThreeStepsAndRunsOn()
+    // Facing right may read a hair under 360 degrees.
+    [Theory]
+    [InlineData(0f)]
+    [InlineData(359.99f)]
+    public void ClimbsALedgeInThreeStepsAndRunsOn(float facing)
     {
         GameObject p = Jumping();
+        p.transform.eulerAngles = new Vector3(0, facing, 0);
         Vector3 edge = p.transform.position + new Vector3(40, 20, 0);
         GameObject ledge = Block(28, edge, new Vector3(20, 20, 100), "handRight");
         Host.ControllerHit(p, ledge, Vector3.left);
@@ -489,6 +518,26 @@ public class PlayerTests : GameTest
         Assert.False(On<PlayerPush>(p));
         Assert.False(Pc(p).isPushing);
         Assert.Equal(SwipeDirection.Left, Pc(p).direction);
+        NoErrors();
+    }
+
+    // A finger circling on the crate wears it down; circling over anything else leaves it be.
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void CirclingOnTheCrateWearsItDown(bool onCrate)
+    {
+        GameObject p = Pushing();
+        GameObject crate = GameObject.Find("Block18");
+        GameObject other = Block(0, p.transform.position + new Vector3(-300, 0, 0), new Vector3(100, 100, 100));
+        Camera cam = GameObject.Find("CamaraJuego").GetComponent<Camera>();
+        for (int i = 0; i < 9; i++)
+        {
+            Vector3 at = (onCrate ? crate : other).transform.position + new Vector3(Mathf.Cos(i * 0.4f - Mathf.PI), Mathf.Sin(i * 0.4f - Mathf.PI), 0) * 20;
+            Host.Touch(new Touch(0, cam.WorldToScreenPoint(at), i == 0 ? TouchPhase.Began : TouchPhase.Moved));
+            Host.Frame();
+        }
+        Assert.Equal(onCrate ? 1 : 2, crate.GetComponent<PlayerTriggerPushObjects>().resistance);
         NoErrors();
     }
 

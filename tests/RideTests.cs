@@ -135,6 +135,16 @@ public class RideTests : GameTest
         Scenes.Land(player);
         Host.Frame();
 
+        // Landed, the car falls off an edge at the plain gravity again, not the jump's triple one.
+        Host.Step(0.3f);
+        Host.Ground(player, false);
+        Host.Step(0.04f);
+        float vy = pc.davidController.velocity.y;
+        Host.Frame();
+        Assert.Equal(-2000 * Time.deltaTime, pc.davidController.velocity.y - vy, 0);
+        Scenes.Land(player);
+        Host.Frame();
+
         // A crash costs a heart, once.
         int health = GameManager.Instance.level.health;
         GameObject obstacle = Make<Transform>("Crash", Vector3.zero, 0, 29).gameObject;

@@ -51,6 +51,12 @@ namespace UnityEngine
             return Cast(ray.origin, ray.direction, distance, DefaultRaycastLayers);
         }
 
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask)
+        {
+            hitInfo = new RaycastHit();
+            return Cast(ray.origin, ray.direction, distance, layerMask);
+        }
+
         // Whether an enabled collider box of an active object on a layer in the mask lies within distance.
         // A box that holds the origin is not hit (as PhysX).
         static bool Cast(Vector3 origin, Vector3 direction, float distance, int layerMask)
