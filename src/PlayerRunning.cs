@@ -474,6 +474,7 @@ public class PlayerRunning : IMovementBehavior<PlayerRunning>
         if (player.gameObject.transform.parent != null)
         {
             this.transform.parent = null;
+            applyGravity = true;
         }
         StartCoroutine(soundsManager.running());
     }

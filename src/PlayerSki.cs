@@ -172,7 +172,7 @@ public class PlayerSki : IMovementBehavior<PlayerSki>
             vectorDirection = new Vector3(Mathf.Cos(angle * Mathf.Deg2Rad), Mathf.Sin(angle * Mathf.Deg2Rad), 0);
             vectorDirection *= player.speed * 3.8f;
 
-            if (player.transform.eulerAngles.z + 10 > hit.collider.transform.eulerAngles.z || player.transform.eulerAngles.z - 10 < hit.collider.transform.eulerAngles.z)
+            if (Mathf.Abs(Mathf.DeltaAngle(player.transform.eulerAngles.z, hit.collider.transform.eulerAngles.z)) < 10)
             {
                 player.transform.eulerAngles = new Vector3(0, 0, hit.collider.transform.eulerAngles.z);
             }

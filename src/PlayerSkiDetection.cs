@@ -25,7 +25,7 @@ public class PlayerSkiDetection : MonoBehaviour {
 		if(transform.eulerAngles.z > 290 && inRamp){
 			Movement.Instance.stopSki();
 		}
-		if(transform.eulerAngles.z + 10 > other.transform.eulerAngles.z || transform.eulerAngles.z-10 < other.transform.eulerAngles.z ){
+		if(Mathf.Abs(Mathf.DeltaAngle(transform.eulerAngles.z, other.transform.eulerAngles.z)) < 10){
 			transform.eulerAngles = new Vector3(0,0,other.transform.eulerAngles.z); 
 		}
 	}

@@ -241,10 +241,12 @@ public class PlayerTests : GameTest
         NoErrors();
     }
 
-    // A run or a stop that takes him off a platform gives him full gravity back; riding it, a third.
+    // A run, a stop or a restored run (after a hit) that takes him off a platform gives him full
+    // gravity back; riding it, a third.
     [Theory]
     [InlineData("left")]
     [InlineData("tap")]
+    [InlineData("restore")]
     public void RunOrStopOffAPlatformFallsAtFullGravity(string swipe)
     {
         GameObject p = Play();
@@ -255,7 +257,7 @@ public class PlayerTests : GameTest
         platform.AddComponent<PlayerTriggerFallPlataform>().plataform = platform;
         Host.ControllerHit(p, platform, Vector3.up);
         Assert.Same(platform.transform, p.transform.parent);
-        Swipe(swipe);
+        if (swipe == "restore") Movement.Instance.restoreRun(); else Swipe(swipe);
         Host.Step(0.6f);
         Assert.Null(p.transform.parent);
         Host.Ground(p, false);

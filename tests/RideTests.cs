@@ -40,13 +40,16 @@ public class RideTests : GameTest
         Assert.Equal(pc.defaultScaleAnimation.x - 20, pc.davidSprite.scale.x);
         Assert.False(Physics.GetIgnoreLayerCollision(16, 29));
 
-        // The slope, 20 degrees down, tilts the player and sends him along it.
-        GameObject slope = Make<Transform>("Slope", Vector3.zero, 340, 16).gameObject;
+        // The slope, 8 degrees down, tilts the player and sends him along it; one 30 degrees
+        // steeper sends him along it too but doesn't tilt him.
+        GameObject slope = Make<Transform>("Slope", Vector3.zero, 352, 16).gameObject;
         Vector3 before = player.transform.position;
         Host.ControllerHit(player, slope, Vector3.up);
         Host.Step(0.2f);
-        Assert.Equal(340, player.transform.eulerAngles.z, 1);
+        Assert.Equal(352, player.transform.eulerAngles.z, 1);
         Assert.True(player.transform.position.x > before.x + 100 && player.transform.position.y < before.y);
+        Host.ControllerHit(player, Make<Transform>("Steep", Vector3.zero, 322, 16).gameObject, Vector3.up);
+        Assert.Equal(352, player.transform.eulerAngles.z, 1);
 
         PlayerTriggerSki final = Make<PlayerTriggerSki>("SkiFinal", player.transform.position);
         final.final = true;

@@ -333,6 +333,7 @@ namespace UnityEngine
 
         public static float Clamp01(float value) { return Clamp(value, 0f, 1f); }
         public static float Lerp(float from, float to, float t) { return from + (to - from) * Clamp01(t); }
+        public static float DeltaAngle(float current, float target) { float d = (target - current) % 360f; return d > 180f ? d - 360f : d <= -180f ? d + 360f : d; }
         public static float MoveTowards(float current, float target, float maxDelta) { return Math.Abs(target - current) <= maxDelta ? target : current + Math.Sign(target - current) * maxDelta; }
 
         // Math.Round: halves go to the even number, as in Unity.
