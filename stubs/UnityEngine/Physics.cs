@@ -45,12 +45,6 @@ namespace UnityEngine
             return Cast(origin, direction, distance, layerMask);
         }
 
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
-        {
-            hitInfo = new RaycastHit();
-            return Cast(ray.origin, ray.direction, distance, DefaultRaycastLayers);
-        }
-
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask)
         {
             hitInfo = new RaycastHit();
